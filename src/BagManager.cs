@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class BagManager : MonoBehaviour
+{
+    public ItemManager IM;
+
+    void OnEnable()
+    {
+
+    }
+
+}

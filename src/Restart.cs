@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+public class Restart : MonoBehaviour
+{
+    public GameManager GM;
+
+    void OnEnable()
+    {
+        Time.timeScale = 1.0f;
+    }
+
+    void OnMouseUp()
+    {
+        SceneManager.LoadScene("Scene_Play");
+    }
+
+    public void GoHome()
+    {
+        int tmp = PlayerPrefs.GetInt("TotalKill");
+        PlayerPrefs.SetInt("TotalKill", tmp + this.GM.KillCount);
+        PlayerPrefs.SetInt("ReStartEndless", 0);
+        PlayerPrefs.SetInt("ReStartStage", 0);
+
+        SceneManager.LoadScene("Scene_Play");
+    }
+}
