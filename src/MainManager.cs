@@ -134,7 +134,13 @@ public class MainManager : MonoBehaviour
         }
         Txt_Bamboo.text = string.Format("x{0}", GM.Bamboo);
 
+        GM.Key = PlayerPrefs.GetInt("Key");
         Txt_Key.text = string.Format("{0}/7", GM.Key);
+
+        ReFillTimeLong = Convert.ToInt64(PlayerPrefs.GetString("ReFillTime"));
+        ReFillTime = DateTime.FromBinary(ReFillTimeLong);
+        StartCoroutine("TimeCheck");
+        StartCoroutine("RewardTimer");
 
 
         if (PlayerPrefs.HasKey("top_rank"))
@@ -566,6 +572,7 @@ public class MainManager : MonoBehaviour
             PlayerPrefs.SetString("ReFillTime", ReFillTime.ToBinary().ToString());
 
         }
+        StartCoroutine("RewardTimer");
     }
 
     public void Rebirth()

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Minion_Wizard_Bullet : MonoBehaviour 
+public class Minion_Wizard_Bullet : Bullet 
 {
     public virtual int HP
     {
@@ -27,6 +27,8 @@ public class Minion_Wizard_Bullet : MonoBehaviour
     }
     private int _HPFireBall;
     public BulletState BS;
+    public override bool Friendly { get { return BS == BulletState.Friendly; } }
+    public override int BulletHP { get { return HP; } set { HP = value; } }
     public BulletDirection BD;
     public GameObject Player;
     public GameObject GameManager;
