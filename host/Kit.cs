@@ -15,6 +15,7 @@ public static class Kit
     static readonly Dictionary<string, GameObject> objs = new Dictionary<string, GameObject>();
     static readonly List<GameObject> prefabs = new List<GameObject>();
     static HashSet<GameObject> before = new HashSet<GameObject>();
+    static readonly HashSet<(Component, string)> empty = new HashSet<(Component, string)>();
 
     static readonly HashSet<Type> fillable = new HashSet<Type>
     {
@@ -27,6 +28,7 @@ public static class Kit
     {
         objs.Clear();
         prefabs.Clear();
+        empty.Clear();
         before = new HashSet<GameObject>(Engine.SceneObjects);
     }
 
@@ -98,6 +100,15 @@ public static class Kit
         return t;
     }
 
+    // fields the designer left empty on purpose (the code reads an empty one as "none"): Finish leaves them so
+    public static void LeaveEmpty(Component c, params string[] fields)
+    {
+        foreach (string f in fields)
+        {
+            empty.Add((c, f));
+        }
+    }
+
     public static GameObject Prefab(string name)
     {
         GameObject go = Obj(name);
@@ -134,7 +145,7 @@ public static class Kit
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (!fillable.Contains(f.FieldType) || f.GetValue(c) != null)
+                if (!fillable.Contains(f.FieldType) || f.GetValue(c) != null || empty.Contains((c, f.Name)))
                 {
                     continue;
                 }

@@ -107,7 +107,7 @@ static class PlayField
         skill.Gauge_TimeLeft = Kit.Img("Gauge_TimeLeft", "Button_Skill");
         skill.Gauge_TimeLeft.gameObject.SetActive(false);
         // wind range, area strike, shield, storm, dash: SP to charge and seconds on
-        skill.SpAmount = new[] { 1000, 1200, 1000, 1200, 1500 };
+        skill.SpAmount = new[] { 600, 800, 600, 800, 1000 };
         skill.SkillTimes = new[] { 5f, 1f, 5f, 1f, 3f };
         skill.Skill0_Wind = Sprite("Skill0_Wind", "Player", false);
         At("Skill4_DashAttackZone", "Player", 1, 0, 0, false);
@@ -156,7 +156,7 @@ static class PlayField
             b.RN = rn;
             b.HitEff = hitEff;
             b.Hit = hitEff.gameObject;
-            b.ClosestEnemy_R = b.ClosestEnemy_L = b.Bullet_R = b.Bullet_L = None(); // TEMP until Kit.Leave
+            Kit.LeaveEmpty(b, "ClosestEnemy_R", "ClosestEnemy_L", "Bullet_R", "Bullet_L");
         }
         Kit.Obj("FeverAttack", "AttackButton", false);
         Kit.Btn("FeverAttack", "AttackButton", arrows[0].FeverAttack);
@@ -336,18 +336,18 @@ static class PlayField
 
         // props on the field (under Respawn, so they appear with a stage): a dropped item, a crate the
         // player pushes, a barrel the player breaks
-        At("Item_Dropped", "Respawn", 4, 0.3f);
+        At("Item_Dropped", "Respawn", -6, 0.3f);
         Kit.C<MeshRenderer>("Item_Dropped");
         Kit.C<MeshCollider>("Item_Dropped");
         Body("Item_Dropped", false);
         Item_Dropped dropped = Kit.C<Item_Dropped>("Item_Dropped");
         dropped.ItemSlot = new GameObject[3];
         dropped.ItemImg = Assets<Material>("ItemMat", 4);
-        At("Crate", "Respawn", -4, 0.3f, 0, null, "Object");
+        At("Crate", "Respawn", 4, 0.3f, 0, null, "Object");
         Sprite("Crate");
         Box("Crate", 1, 1, true);
         Body("Crate", false);
-        At("Barrel", "Respawn", -6, 0.3f);
+        At("Barrel", "Respawn", 6, 0.3f);
         Sprite("Barrel");
         Box("Barrel", 1, 1, true);
         Kit.C<BreakObject>("Barrel");
@@ -497,13 +497,6 @@ static class PlayField
         Restart r = Kit.C<Restart>(Kit.Obj(name, parent).name);
         r.GM = gm;
         Kit.Btn(name, parent, r.GoHome);
-    }
-
-    static GameObject None() // TEMP
-    {
-        GameObject none = new GameObject("None");
-        Object.DestroyImmediate(none);
-        return none;
     }
 
     static Eff_Dead Effect(string name)

@@ -44,12 +44,13 @@ static class PlayMenu
         escPlay.MM = mm;
         escPlay.IsMain = escPlay.IsPlay = true;
         escPlay.OpenObj = Kit.Obj("Menu_Pause");
-        Kit.C<EscNone>("Esc_Main").Escs = new[] { escMain, escPlay };
+        Kit.LeaveEmpty(escMain, "Obj", "HighObj", "HighObj2");
+        Kit.LeaveEmpty(escPlay, "Obj", "HighObj", "HighObj2");
 
         ButtonSoundManager bsm = Kit.C<ButtonSoundManager>("ButtonSoundManager");
         bsm.AS = Kit.C<AudioSource>("ButtonSoundManager");
         Economy();
-        Main(bsm);
+        MainScreen(bsm);
         escMain.OpenObj = Window("Menu_Exit", null);
         Txt("ExitTxt", "Menu_Exit", "Quit the game?");
         Button("ExitApp", "Menu_Exit", Kit.C<Esc>("Menu_Exit").EscapeApp);
@@ -81,7 +82,7 @@ static class PlayMenu
     }
 
     // the main screen: MainManager's texts, stores, rebirth and stat buttons, cover, popup, donations, dev buttons
-    static void Main(ButtonSoundManager bsm)
+    static void MainScreen(ButtonSoundManager bsm)
     {
         gm.MM = mm;
         mm.GM = gm;
@@ -147,9 +148,9 @@ static class PlayMenu
         rw.NumberText = Txt("Reward_Number", "Menu_Reward");
 
         PopUp pop = Kit.C<PopUp>("PopUp");
-        mm.obj_reply_alba_popup = pop.obj_popup = Window("Popup_ReplyAlba", null);
-        Txt("ReplyAlbaTxt", "Popup_ReplyAlba", "Try our new game, Reply Alba!");
-        Button("GoToApp", "Popup_ReplyAlba", mm.GoToApp);
+        mm.obj_reply_alba_popup = pop.obj_popup = Window("Popup_CrossPromotion", null);
+        Txt("CrossPromotionTxt", "Popup_CrossPromotion", "Try our new game!");
+        Button("GoToApp", "Popup_CrossPromotion", mm.GoToApp);
 
         Purchaser pu = Kit.C<Purchaser>("Purchaser");
         pu.mm = mm;
@@ -248,7 +249,6 @@ static class PlayMenu
         im.Stance_Cost = table.Select(r => (int)r["Cost"]).ToArray();
         im.NameTxt = Txt("ItemShop_Name", w);
         im.InfoImg = Kit.Img("ItemShop_InfoImg", w);
-        im.InfoTxt = Txt("ItemShop_Info", w);
         im.CostTxt = Txt("ItemShop_Cost", w);
         im.CostIcon = Kit.Img("ItemShop_CostIcon", w);
         im.Locker = Kit.Img("ItemShop_Locker", w).gameObject;
@@ -444,9 +444,11 @@ static class PlayMenu
         map.NextWorldButton = Button("NextWorld", w, map.NextWorld, ">").gameObject;
         map.WorkingOn = Txt("WorkingOn", w, "More worlds coming soon").gameObject;
         Button("RunExtreme", w, map.RunExtreme, "Extreme");
-        map.ExtremeCheck = Kit.Obj("ExtremeCheck", "RunExtreme", active: false);
+        map.ExtremeCheck = Txt("ExtremeCheck", "RunExtreme", "on").gameObject;
+        map.ExtremeCheck.SetActive(false);
         Button("RunBlind", w, map.RunBlind, "Blind");
-        map.BlindCheck = Kit.Obj("BlindCheck", "RunBlind", active: false);
+        map.BlindCheck = Txt("BlindCheck", "RunBlind", "on").gameObject;
+        map.BlindCheck.SetActive(false);
         map.World = Enumerable.Range(1, Worlds).Select(i => Kit.Obj("World" + i, "MapImg", active: false)).ToArray();
 
         StageEnter se = Kit.C<StageEnter>("StageEnter");
@@ -491,7 +493,8 @@ static class PlayMenu
         sx.Txt_StageNum = Txt("Endless_Title", x);
         sx.TxtGoal = Txt("Endless_Goal", x);
         sx.TxtGoalInfo = Txt("Endless_GoalInfo", x);
-        se.EndlessTypeIcon = sx.EndlessTypeIcon = new[] { Kit.Obj("Icon_Swift", x, active: false), Kit.Obj("Icon_Immortal", x, active: false) };
+        se.EndlessTypeIcon = sx.EndlessTypeIcon = new[] { Txt("Icon_Swift", x, "Swift"), Txt("Icon_Immortal", x, "Immortal") }
+            .Select(t => { t.gameObject.SetActive(false); return t.gameObject; }).ToArray();
         foreach (UnityAction a in new UnityAction[] { sx.PrevEndless, sx.NextEndless, sx.EndlessStart, sx.JungleStart, sx.RunModeStart })
         {
             Button(a.Method.Name, x, a);
@@ -523,7 +526,7 @@ static class PlayMenu
 
         TutorialManager tm = Kit.C<TutorialManager>("TutorialManager");
         gm.TM = tm;
-        tm.Arrow = Kit.Img("Tutorial_Arrow", "MainUI").gameObject;
+        tm.Arrow = Txt("Tutorial_Arrow", "MainUI", "Tap Map to start!").gameObject;
         tm.Arrow.SetActive(false);
         tm.TutorialPanel = Kit.Obj("Menu_Tutorial", active: false, tag: "Menu");
         Txt("TutorialTxt", "Menu_Tutorial", "Tap right or left: you dash to the nearest enemy on that side and strike.");
@@ -572,22 +575,5 @@ static class PlayMenu
     static T[] Assets<T>(string prefix, int n) where T : UnityEngine.Object, new()
     {
         return Enumerable.Range(0, n).Select(i => new T { name = prefix + i }).ToArray();
-    }
-}
-
-/*
- * Host-only: Esc reads an empty Obj / HighObj as "none" (the main screen's and the play screen's escape), but
- * Kit.Finish gives every empty GameObject field a placeholder; this empties them again before the first frame.
- */
-class EscNone : MonoBehaviour
-{
-    public Esc[] Escs;
-
-    void Awake()
-    {
-        foreach (Esc e in Escs)
-        {
-            e.Obj = e.HighObj = e.HighObj2 = null;
-        }
     }
 }

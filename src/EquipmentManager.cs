@@ -153,11 +153,11 @@ public class EquipmentManager : MonoBehaviour {
             gm.MM.BSM.AS.Play();
         }
 
-        Refresh();
         for (int i = 0; i < item.Length; i++)
         {
             item[i].Count_Item_Stat();
         }
+        Refresh();
     }
 
 }

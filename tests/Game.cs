@@ -1,0 +1,65 @@
+/*
+ * Test harness: each test plays the game from the start, on the scenes host/ builds and through its typed
+ * commands, with a saves file of its own and a seeded Random.
+ */
+using System;
+using System.IO;
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class Game : IDisposable
+{
+    readonly string dir = Directory.CreateTempSubdirectory("game-test").FullName;
+
+    public Game(int seed = 1)
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(dir, "test.prefs"));
+        Engine.Reset();
+        UnityEngine.Random.InitState(seed);
+        Scenes.Register();
+        SceneManager.LoadScene("Scene_Title");
+    }
+
+    // runs typed commands, returns what they printed
+    public string Do(params string[] lines)
+    {
+        StringWriter o = new StringWriter();
+        foreach (string line in lines)
+        {
+            Commands.Execute(line, o);
+        }
+        return o.ToString();
+    }
+
+    // a first start: title, English, the cartoon's pages, then the main menu
+    public Game ToMenu()
+    {
+        Do("click TitleButton", "click SelectEnglish", "click CartoonNext", "click CartoonNext", "click CartoonNext", "click CartoonNext", "wait 1");
+        return this;
+    }
+
+    public static GameObject Obj(string name)
+    {
+        return Engine.SceneObjects.First(g => g.name == name);
+    }
+
+    public static T Get<T>(string name) where T : Component
+    {
+        return Obj(name).GetComponent<T>();
+    }
+
+    public static T Find<T>() where T : Component
+    {
+        return Engine.SceneObjects.Select(g => g.GetComponent<T>()).First(c => c != null);
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        Directory.Delete(dir, true);
+    }
+}
