@@ -1,6 +1,7 @@
 /* Jobs 13-24: the main menu's shops, services, options, texts, map, stage entry, dev buttons, escape and rank reward. */
 using System;
 using System.IO;
+using CompleteProject;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -70,7 +71,7 @@ public class MenuServiceTests
         Assert.Equal(1, gm.CurrentPotion);
         g.Do("click Open_Map", "click Stage1", "click StageStart", "wait 2");
         Assert.Equal(0, PlayerPrefs.GetInt("PotionATR"));
-        Assert.Equal(4.2f, Game.Find<PlayerManager>().AttackRange, 3);
+        Assert.Equal(3.7f + .5f, Game.Find<PlayerManager>().AttackRange, 3);   // base range, plus the potion's
     }
 
     [Fact]
@@ -114,6 +115,10 @@ public class MenuServiceTests
     public void Donations()
     {
         using Game g = Menu();
+        // the store is static and an earlier game's Purchaser may hold it: drop it and reload, so that this
+        // scene's Purchaser.Start opens the store as in a fresh process (see the report on Purchaser.cs)
+        Game.Find<Purchaser>().OnInitialized(null, null);
+        g.Do("click CheatStage", "wait 1");
         string o = Printed(g, "click Open_Donation", "click Buy_Donate_1k", "click Buy_Donate_5k", "click Buy_Donate_9k", "click RestorePurchases");
         Assert.Contains("OnPurchaseFailed: FAIL. Product: 'yasuo_donate_1k'", o);
         Assert.Contains("OnPurchaseFailed: FAIL. Product: 'yasuo_donate_9k'", o);
@@ -130,6 +135,7 @@ public class MenuServiceTests
         g.Do("click Open_Option", "click SoundControl", "click VibrationControl");
         Assert.Equal(0, PlayerPrefs.GetInt("Sound"));
         Assert.Equal(0, PlayerPrefs.GetInt("Vibration"));
+        Assert.NotEmpty(gm.AllAudios);
         Assert.All(gm.AllAudios, a => Assert.Equal(0f, a.volume));
         g.Do("click SoundControl");
         Assert.Equal(1, PlayerPrefs.GetInt("Sound"));

@@ -1,7 +1,8 @@
 /*
- * The rules and branches the jobs rest on: stage clear against failure and the stage rate, rank-up by kills,
- * box odds and the jackpot counter, an item's base item, the refill arithmetic, CSVReader's typing, pool reuse,
- * pause and the time scale, a refused and a paid purchase (through a paying store of the tests' own).
+ * The rules and branches the jobs rest on, past the paths the job tests take: stage failure against a clear
+ * and the stage rate, rank-up by kills, box odds and the jackpot counter, an item's base item, the refill
+ * arithmetic, CSVReader's typing, pool reuse, pause and the time scale, a paid purchase (through a paying
+ * store of the tests' own; the refused one is the Donations job test's).
  */
 using System;
 using System.Collections.Generic;
@@ -63,8 +64,9 @@ public class RuleTests
         }
     }
 
+    // lost: nothing saved, no bamboo back; then cleared with a heart lost (no miss): the no-damage star goes
     [Fact]
-    public void StageClearAgainstFailureAndRate()
+    public void StageFailureAgainstClearAndRate()
     {
         using Game g = Start(() => PlayerPrefs.SetInt("ClearStage", 1));
         GameManager gm = Play(g, 2);
@@ -80,56 +82,49 @@ public class RuleTests
 
         g.Do("click Button_ReStart_Failed", "wait 4");  // the same stage again
         gm = Game.Find<GameManager>();
-        Assert.Equal(GameState.Play, gm.GS);
-        g.Do("tap AttackButton_Right");                 // nothing in range yet: a miss ends the full combo
-        Idle(g, () => gm.PM.HP < 2);                    // half the hearts lost ends the no-damage mark
+        Idle(g, () => gm.PM.HP < 2);                    // half the hearts lost
         Fight(g, () => gm.GS != GameState.Play);
         Assert.Equal(GameState.Clear, gm.GS);
-        Assert.Equal(1, gm.StageRate);
+        Assert.Equal(2, gm.StageRate);
         g.Do("wait 6");
-        Assert.Equal(new[] { true, false, false }, new[] { "Star0", "Star1", "Star2" }.Select(Shown));
-        Assert.False(Shown("NoDamage") || Shown("FullCombo"));
-        Assert.Equal(1, P("Stage2Rate"));
+        Assert.Equal(new[] { true, true, false }, new[] { "Star0", "Star1", "Star2" }.Select(Shown));
+        Assert.False(Shown("NoDamage"));
+        Assert.True(Shown("FullCombo"));
+        Assert.Equal(2, P("Stage2Rate"));
         Assert.Equal(2, P("ClearStage"));
-        Assert.Equal(9, P("Bamboo"));                   // spent another, a first clear gives one back
     }
 
+    // the first rank at exactly 50 kills, and one rank for it (the next is at 100)
     [Fact]
     public void RankUpByKillsInEndless()
     {
         using Game g = new Game();
         g.ToMenu().Do("click Open_Endless", "click EndlessStart", "wait 4");
         GameManager gm = Game.Find<GameManager>();
-        Assert.Equal(50, gm.RankKills[0]);
+        Assert.Equal(new[] { 50, 100 }, gm.RankKills.Take(2));
         Fight(g, () => gm.KillCount >= 49);
-        Assert.Equal(0, gm.Rank);
         Assert.Equal(0, P("Rank"));
         Fight(g, () => gm.KillCount >= 50);
         Assert.Equal(50, gm.KillCount);
-        Assert.Equal(1, gm.Rank);
         Assert.Equal(1, P("Rank"));
         Assert.Equal("Rank_1", Game.Get<Image>("RankIcon_Play").sprite.name);
+        Fight(g, () => gm.KillCount >= 53);
+        Assert.Equal(1, gm.Rank);
+        Assert.Equal(1, P("Rank"));
     }
 
-    // A full jackpot counter (10) forces the big band: Box2 (RP only) pays 200-349 and takes 5 off the counter.
-    // Box0: RP, gold or bamboo alike, each amount from its band by RewardChance (80 / 850 / 70 in 1000); a big
-    // prize resets the counter, any other adds one.
+    // Box0 (Box2's jackpot is the Boxes job test's): RP, gold or bamboo alike, each amount from its band by
+    // RewardChance (80 / 850 / 70 in 1000); a big prize resets the jackpot counter, any other adds one; a full
+    // counter (10) forces the big band.
     [Fact]
     public void BoxOddsAndJackpot()
     {
         using Game g = Start(() =>
         {
             PlayerPrefs.SetInt("Box0", 15);
-            PlayerPrefs.SetInt("Box2", 1);
-            PlayerPrefs.SetInt("JackPotCount", 10);
+            PlayerPrefs.SetInt("JackPotCount", 6);
         });
-        g.Do("click Open_Box", "click Set2", "click Open_Menu_OpenBox", "click OpenBox", "click OpenBox", "click Escape");
-        Assert.Equal(990, Game.Find<BoxManager>().RewardChance);
-        Assert.InRange(P("RP"), 200, 349);
-        Assert.Equal(5, P("JackPotCount"));
-        Assert.Equal(0, P("Box2"));
-
-        g.Do("click Set0");
+        g.Do("click Open_Box", "click Set0");
         var kinds = new HashSet<string>();
         bool forced = false;
         for (int i = 0; i < 15; i++)
@@ -154,46 +149,45 @@ public class RuleTests
         Assert.Equal(0, P("Box0"));
     }
 
+    // an item whose base item is not the first one (the refusal without it is the Items shop job test's)
     [Fact]
     public void ItemNeedsItsBaseItem()
     {
-        using Game g = Start(() => PlayerPrefs.SetInt("Gold", 6000));
-        g.Do("click Open_Item", "click ShopItem2", "click ConfirmItem");   // Rice Cake needs the Corn (item 1)
-        Assert.Equal(0, P("Have_Item2"));
-        Assert.Equal(6000, P("Gold"));
-        Assert.True(Shown("ItemShop_Locker"));
-        g.Do("click ShopItem1", "click ConfirmItem");                      // Corn needs the Bamboo Stick, owned
-        Assert.Equal(1, P("Have_Item1"));
-        g.Do("click ShopItem2");
+        using Game g = Start(() =>
+        {
+            PlayerPrefs.SetInt("Have_Item1", 1);
+            PlayerPrefs.SetInt("Gold", 2500);
+        });
+        g.Do("click Open_Item", "click ShopItem2");     // Rice Cake, on the Corn
         Assert.False(Shown("ItemShop_Locker"));
+        Assert.Equal("2,000", Game.Get<Text>("ItemShop_Cost").text);
         g.Do("click ConfirmItem");
         Assert.Equal(1, P("Have_Item2"));
-        Assert.Equal(6000 - 500 - 2000, P("Gold"));
+        Assert.Equal(500, P("Gold"));
         Assert.Equal(0, P("CurrentItem"));
+        g.Do("click ShopItem3", "click ConfirmItem");   // Golden Peach, on the Corn too, but 3,000
+        Assert.Equal(0, P("Have_Item3"));
+        Assert.Equal(500, P("Gold"));
     }
 
-    // 25 minutes past the refill time with a 10-minute cool time: 25 / 10 + 1 = 3 each, capped at the origin (10, 7)
-    [Theory]
-    [InlineData(3, 5, 6, 7)]
-    [InlineData(8, 2, 10, 5)]
-    public void RefillArithmetic(int bamboo, int key, int bambooAfter, int keyAfter)
+    // 25 minutes past due with a 10-minute cool time: 25 / 10 + 1 = 3 keys (the job test's keys hit the cap);
+    // bamboo already full stays; the next refill is due a cool time later, not before
+    [Fact]
+    public void RefillArithmetic()
     {
         using Game g = Start(() =>
         {
-            PlayerPrefs.SetInt("Bamboo", bamboo);
-            PlayerPrefs.SetInt("Key", key);
+            PlayerPrefs.SetInt("Key", 2);
             PlayerPrefs.SetString("ReFillTime", DateTime.Now.AddMinutes(-25).ToBinary().ToString());
         });
         g.Do("wait 1");
-        Assert.Equal(bambooAfter, P("Bamboo"));
-        Assert.Equal(keyAfter, P("Key"));
-        Assert.Equal("x" + bambooAfter, Game.Get<Text>("Txt_Bamboo").text);
-        Assert.Equal(keyAfter + "/7", Game.Get<Text>("Txt_Key").text);
+        Assert.Equal(5, P("Key"));
+        Assert.Equal(10, P("Bamboo"));
+        Assert.Equal("5/7", Game.Get<Text>("Txt_Key").text);
         double next = (DateTime.FromBinary(long.Parse(PlayerPrefs.GetString("ReFillTime"))) - DateTime.Now).TotalMinutes;
         Assert.InRange(next, 9.5, 10);
-        g.Do("wait 3");                                 // the next one only after another cool time
-        Assert.Equal(bambooAfter, P("Bamboo"));
-        Assert.Equal(keyAfter, P("Key"));
+        g.Do("wait 3");
+        Assert.Equal(5, P("Key"));
     }
 
     // the numbers are read the same under a culture that writes decimals with a comma (as pt-BR and es do)
@@ -237,27 +231,25 @@ public class RuleTests
         Assert.Equal(warriors, Engine.SceneObjects.Where(o => o.name == "Warrior(Clone)"));
     }
 
+    // suspending on the menu pauses nothing; in play the pause stops the clock and the spawning, which goes on after
     [Fact]
-    public void PauseStopsTimeAndMonsters()
+    public void PauseOnlyInPlayAndSpawningWaits()
     {
         using Game g = Start(() => PlayerPrefs.SetInt("ClearStage", 1));
-        GameManager gm = Play(g, 2);
-        Func<string> field = () => string.Join(" ", gm.PM.AllEnemys.Where(e => e.activeInHierarchy).Select(e => e.transform.position.x));
-        Idle(g, () => gm.PM.AllEnemys.Length > 0);
-        g.Do("suspend");
-        Assert.Equal(GameState.Pause, gm.GS);
-        Assert.Equal(0f, Time.timeScale);
-        string frozen = field();
-        float time = Time.time;
-        g.Do("wait 2", "resume", "wait 1");             // back from the background: still paused, for the player
-        Assert.Equal(frozen, field());
-        Assert.Equal(time, Time.time);
-        Assert.True(Shown("Menu_Pause"));
-        g.Do("click Button_UnPause", "wait 0.5");
-        Assert.Equal(GameState.Play, gm.GS);
+        g.Do("suspend", "resume");
+        Assert.Equal(GameState.Start, Game.Find<GameManager>().GS);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Shown("Menu_Pause"));
-        Assert.NotEqual(frozen, field());
+        GameManager gm = Play(g, 2);
+        int left = gm.RM.MinionCount;
+        Assert.InRange(left, 1, 4);                     // the first wave is still coming
+        g.Do("suspend");
+        float time = Time.time;
+        g.Do("wait 3");
+        Assert.Equal(time, Time.time);
+        Assert.Equal(left, gm.RM.MinionCount);
+        g.Do("click Button_UnPause", "wait 2");
+        Assert.True(gm.RM.MinionCount < left || gm.RM.WaveCount < 2);
     }
 
     // a store that pays for every purchase
@@ -278,18 +270,10 @@ public class RuleTests
     }
 
     [Fact]
-    public void PurchaseRefusedThenPaid()
+    public void PaidDonation()
     {
         using Game g = new Game();
         g.ToMenu().Do("click Open_Donation");
-        string saves = g.Do("prefs");
-        string said = Log(() => g.Do("click Buy_Donate_1k"));
-        Assert.Contains("OnPurchaseFailed", said);
-        Assert.Contains("yasuo_donate_1k", said);
-        Assert.True(Shown("Menu_Donation"));
-        Assert.False(Shown("Menu_Thanks"));
-        Assert.Equal(saves, g.Do("prefs"));
-
         Purchaser purchaser = Game.Find<Purchaser>();
         PayingStore store = new PayingStore { listener = purchaser };
         store.products.all.Add(new Product(new ProductDefinition(Purchaser.kProductID_Donate5k, ProductType.Consumable)));
@@ -304,21 +288,5 @@ public class RuleTests
         {
             purchaser.OnInitialized(null, null);   // the controller is static: the next Purchaser.Start sets the unpaid store again
         }
-    }
-
-    static string Log(Action act)
-    {
-        var o = Console.Out;
-        var w = new System.IO.StringWriter();
-        Console.SetOut(w);
-        try
-        {
-            act();
-        }
-        finally
-        {
-            Console.SetOut(o);
-        }
-        return w.ToString();
     }
 }
