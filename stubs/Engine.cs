@@ -14,7 +14,7 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
-        static readonly List<KeyValuePair<Object, double>> doomed = new List<KeyValuePair<Object, double>>();
+        static readonly List<Object> doomed = new List<Object>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
@@ -188,13 +188,10 @@ namespace UnityEngine
 
         static void EndOfFrame()
         {
-            foreach (KeyValuePair<Object, double> d in doomed.ToArray())
+            foreach (Object d in doomed.ToArray())
             {
-                if (d.Value <= time + 1e-6)
-                {
-                    doomed.Remove(d);
-                    DestroyNow(d.Key);
-                }
+                doomed.Remove(d);
+                DestroyNow(d);
             }
             if (nextScene != null)
             {
@@ -373,19 +370,19 @@ namespace UnityEngine
 
         // ---- destroys and scenes ----
 
-        internal static void Destroy(Object obj, float t)
+        internal static void Destroy(Object obj)
         {
             if (obj == null)
             {
                 return;
             }
-            if (!inFrame && t <= 0f)
+            if (!inFrame)
             {
                 DestroyNow(obj);
             }
             else
             {
-                doomed.Add(new KeyValuePair<Object, double>(obj, time + t));
+                doomed.Add(obj);
             }
         }
 
@@ -488,7 +485,7 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (original == null)
             {
@@ -511,19 +508,14 @@ namespace UnityEngine
                     CopyFields(kv.Key, kv.Value, map);
                 }
             }
-            if (parent != null)
-            {
-                root.transform.p = parent;
-                parent.kids.Add(root.transform);
-            }
-            else if (!position.HasValue)
-            {
-                root.transform.position = src.transform.position;
-            }
             if (position.HasValue)
             {
                 root.transform.position = position.Value;
                 root.transform.rotation = rotation.Value;
+            }
+            else
+            {
+                root.transform.position = src.transform.position;
             }
             SyncTree(root);
             return map[original];
@@ -678,10 +670,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get { return Engine.FrameTime * Engine.timeScale; } }
-        public static float fixedDeltaTime { get { return Engine.FrameTime; } }
-        public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
         public static float time { get { return (float)Engine.time; } }
-        public static int frameCount { get { return Engine.frame; } }
 
         public static float timeScale
         {
@@ -692,13 +681,12 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Backspace, Return, Escape, Space, UpArrow, DownArrow, RightArrow, LeftArrow
+        Escape, RightArrow, LeftArrow
     }
 
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) { return Engine.down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return Engine.down.Contains(key); }
 
         public static bool GetKeyDown(string name)
         {
@@ -710,14 +698,8 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
-        public static Scene GetActiveScene() { return new Scene { name = Engine.SceneName }; }
     }
 }

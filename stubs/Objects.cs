@@ -5,7 +5,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -21,8 +20,6 @@ namespace UnityEngine
             get { return objName; }
             set { objName = value; }
         }
-
-        public int GetInstanceID() { return id; }
 
         static bool Dead(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
@@ -44,8 +41,7 @@ namespace UnityEngine
 
         internal Object CloneAsset() { return (Object)MemberwiseClone(); }
 
-        public static void Destroy(Object obj, float t = 0f) { Engine.Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
+        public static void Destroy(Object obj) { Engine.Destroy(obj); }
 
         public static void DontDestroyOnLoad(Object obj)
         {
@@ -58,34 +54,12 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Engine.Clone(original, null, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Engine.Clone(original, null, null, parent);
+            return (T)Engine.Clone(original, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return (T)Engine.Clone(original, position, rotation, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Engine.Clone(original, position, rotation, parent);
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Engine.Scene())
-            {
-                if (go.activeInHierarchy && go.GetComponent<T>() is T c)
-                {
-                    return c;
-                }
-            }
-            return null;
+            return (T)Engine.Clone(original, position, rotation);
         }
     }
 
@@ -129,8 +103,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string t) { return objTag == t; }
-
         public T GetComponent<T>()
         {
             foreach (Component c in comps)
@@ -153,27 +125,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            if (includeInactive || activeInHierarchy)
-            {
-                T c = GetComponent<T>();
-                if (c != null)
-                {
-                    return c;
-                }
-            }
-            foreach (Transform k in transform.kids)
-            {
-                T c = k.go.GetComponentInChildren<T>(includeInactive);
-                if (c != null)
-                {
-                    return c;
-                }
-            }
-            return default(T);
         }
 
         public T[] GetComponents<T>()
@@ -243,14 +194,6 @@ namespace UnityEngine
             old.destroyed = true;
         }
 
-        public void SendMessage(string method, object value = null)
-        {
-            foreach (Component c in comps.ToArray())
-            {
-                Engine.Call(c, method, value);
-            }
-        }
-
         public static GameObject Find(string name)
         {
             string[] path = name.TrimStart('/').Split('/');
@@ -279,8 +222,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
@@ -328,10 +269,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public bool CompareTag(string t) { return go.CompareTag(t); }
-        public void SendMessage(string method, object value = null) { go.SendMessage(method, value); }
     }
 
     public class Behaviour : Component
@@ -354,18 +291,15 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled { get { return isOn && go.activeInHierarchy; } }
         internal override bool On { get { return isOn; } }
         internal void SetOn(bool value) { isOn = value; }
     }
 
     public class MonoBehaviour : Behaviour
     {
-        public static void print(object message) { Debug.Log(message); }
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine, null); }
 
-        public Coroutine StartCoroutine(string methodName, object value = null)
+        public Coroutine StartCoroutine(string methodName)
         {
             Engine.Messages.Method m = Engine.Messages.Of(GetType()).Get(methodName);
             if (m == null)
@@ -378,17 +312,16 @@ namespace UnityEngine
                 return Engine.StartRoutine(this, null, methodName);
             }
             // A method that is no coroutine just runs, as in the engine.
-            object r = Engine.Call(this, methodName, value, false);
+            object r = Engine.Call(this, methodName, null, false);
             return r is IEnumerator ? Engine.StartRoutine(this, (IEnumerator)r, methodName) : null;
         }
 
         public void StopCoroutine(string methodName) { Engine.StopRoutines(this, c => c.method == methodName); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopRoutines(this, c => c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopRoutines(this, c => c == routine); }
         public void StopAllCoroutines() { Engine.StopRoutines(this, c => true); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform p;
         internal readonly List<Transform> kids = new List<Transform>();
@@ -396,13 +329,12 @@ namespace UnityEngine
         internal Vector3 leul;
         internal Vector3 lscale = Vector3.one;
 
-        public Transform parent { get { return p; } set { SetParent(value); } }
+        public Transform parent { get { return p; } set { SetParent(value, true); } }
         public Transform root { get { return p == null ? this : p.root; } }
         public int childCount { get { return kids.Count; } }
         public Transform GetChild(int index) { return kids[index]; }
-        public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
 
-        public void SetParent(Transform parent, bool worldPositionStays = true)
+        public void SetParent(Transform parent, bool worldPositionStays)
         {
             Vector3 world = position;
             if (p != null)
@@ -437,7 +369,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get { return lpos; } set { lpos = value; } }
         public Vector3 localScale { get { return lscale; } set { lscale = value; } }
-        public Vector3 localEulerAngles { get { return Norm(leul); } set { leul = value; } }
         public Quaternion localRotation { get { return Quaternion.Euler(leul); } set { leul = value.eulerAngles; } }
         public Vector3 lossyScale { get { return p == null ? lscale : Vector3.Scale(p.lossyScale, lscale); } }
 
@@ -455,7 +386,6 @@ namespace UnityEngine
 
         public Vector3 eulerAngles
         {
-            get { return p == null ? Norm(leul) : rotation.eulerAngles; }
             set
             {
                 if (p == null)
@@ -470,12 +400,8 @@ namespace UnityEngine
         }
 
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public void Translate(Vector3 v) { position += rotation * v; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 euler) { leul += euler; }
 
         public Vector3 TransformPoint(Vector3 v) { return position + rotation * Vector3.Scale(lossyScale, v); }
 
@@ -485,11 +411,6 @@ namespace UnityEngine
             Vector3 s = lossyScale;
             return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
         }
-
-        static Vector3 Norm(Vector3 e)
-        {
-            return new Vector3(((e.x % 360) + 360) % 360, ((e.y % 360) + 360) % 360, ((e.z % 360) + 360) % 360);
-        }
     }
 
     public class RectTransform : Transform
@@ -498,11 +419,7 @@ namespace UnityEngine
         public Vector2 sizeDelta { get; set; }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -513,13 +430,13 @@ namespace UnityEngine
         internal int stepped;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
+    public sealed class WaitForFixedUpdate
     {
     }
 

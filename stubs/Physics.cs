@@ -11,7 +11,6 @@ namespace UnityEngine
         public bool isTrigger;
 
         internal virtual Vector3 Size { get { return Vector3.one; } }
-        internal virtual Vector3 Center { get { return Vector3.zero; } }
 
         public Rigidbody attachedRigidbody
         {
@@ -33,7 +32,7 @@ namespace UnityEngine
         {
             Vector3 s = Vector3.Scale(transform.lossyScale, Size);
             Vector3 e = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) / 2f;
-            Vector3 c = transform.TransformPoint(Center);
+            Vector3 c = transform.position;
             min = c - e;
             max = c + e;
         }
@@ -42,10 +41,8 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         public Vector3 size = Vector3.one;
-        public Vector3 center;
 
         internal override Vector3 Size { get { return size; } }
-        internal override Vector3 Center { get { return center; } }
     }
 
     /* A unit-cube mesh: the box the object's scale gives. */
@@ -53,63 +50,39 @@ namespace UnityEngine
     {
     }
 
-    public enum ForceMode
-    {
-        Force, Acceleration, Impulse, VelocityChange
-    }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1f;
         public bool useGravity = true;
         public bool isKinematic;
         internal Vector3 force;
 
-        public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
+        public void AddForce(Vector3 f)
         {
-            if (mode == ForceMode.Force)
-            {
-                force += f / mass;
-            }
-            else if (mode == ForceMode.Acceleration)
-            {
-                force += f;
-            }
-            else
-            {
-                velocity += mode == ForceMode.Impulse ? f / mass : f;
-            }
+            force += f;
         }
     }
 
     /* Placeholder: the scripts hold one but the 2D physics is not used. */
     public class Rigidbody2D : Component
     {
-        public Vector2 velocity;
     }
 
     public class Collision
     {
-        public Collider collider { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
+        internal Collider collider;
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform { get { return collider?.transform; } }
-        public Rigidbody rigidbody { get { return collider?.attachedRigidbody; } }
     }
 
     public static class Physics
     {
         const float Touch = 0.01f;
-        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+        static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         internal static readonly Dictionary<Tuple<Collider, Collider>, bool> contacts = new Dictionary<Tuple<Collider, Collider>, bool>();
 
         /* A live collider with its world box and body, taken once per use. */
@@ -282,14 +255,8 @@ namespace UnityEngine
             }
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity)
-        {
-            RaycastHit hit;
-            return Raycast(origin, direction, out hit, maxDistance);
-        }
-
         /* The nearest collider the ray meets within maxDistance, skipping those holding the origin. */
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
             Vector3 dir = direction.normalized;
@@ -316,7 +283,7 @@ namespace UnityEngine
                 if (!miss && !inside && near <= best)
                 {
                     best = near;
-                    hitInfo = new RaycastHit { collider = s.c, distance = near, point = origin + dir * near };
+                    hitInfo = new RaycastHit { collider = s.c };
                 }
             }
             return hitInfo.collider != null;

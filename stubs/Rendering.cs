@@ -62,15 +62,13 @@ namespace UnityEngine
     public class Material : Object { }
     public class RuntimeAnimatorController : Object { }
 
-    // Remembers its parameters; plays nothing.
+    // Plays nothing.
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
-        readonly Dictionary<string, object> p = new Dictionary<string, object>();
 
-        public Dictionary<string, object> parameters => p;
-        public void SetTrigger(string name) { p[name] = true; }
-        public void SetBool(string name, bool value) { p[name] = value; }
+        public void SetTrigger(string name) { }
+        public void SetBool(string name, bool value) { }
     }
 
     public class AudioSource : Behaviour
@@ -78,19 +76,17 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class ParticleSystem : Component
     {
         public Color startColor = Color.white;
-        public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class MaterialPropertyBlock

@@ -11,8 +11,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 
         public static void LogException(Exception e)
@@ -24,14 +22,13 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor
+        OSXPlayer, IPhonePlayer, Android
     }
 
     public static class Application
     {
         public static int targetFrameRate = -1;
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isPlaying { get { return true; } }
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
         public static void Quit() { Engine.QuitRequested = true; }
     }
@@ -83,7 +80,7 @@ namespace UnityEngine
             }
         }
 
-        public static void Save()
+        static void Save()
         {
             Ready();
             List<string> lines = new List<string>();
@@ -114,20 +111,13 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-        public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
+        public static int GetInt(string key) { return Get(key, 0); }
+        public static float GetFloat(string key) { return Get(key, 0f); }
+        public static string GetString(string key) { return Get(key, ""); }
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static bool HasKey(string key) { return Get<object>(key, null) != null; }
-
-        public static void DeleteKey(string key)
-        {
-            Ready();
-            values.Remove(key);
-            Save();
-        }
 
         public static void DeleteAll()
         {
@@ -139,12 +129,9 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public string text { get; set; }
+        public string text { get; }
 
-        public TextAsset() { text = ""; }
         public TextAsset(string text) { this.text = text; }
-
-        public override string ToString() { return text; }
     }
 
     public static class Resources
@@ -161,7 +148,7 @@ namespace UnityEngine
                 : typeof(Object).Assembly.GetType("UnityEngine.RuntimeAnimatorController") ?? typeof(Object));
         }
 
-        public static Object Load(string path, Type type)
+        static Object Load(string path, Type type)
         {
             string key = type.FullName + ":" + path;
             Object found;

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public static class Social
     {
-        public static SocialPlatforms.ISocialPlatform Active { get; set; } = new SocialPlatforms.GameCenter.GameCenterPlatform();
+        public static SocialPlatforms.ISocialPlatform Active { get; } = new SocialPlatforms.GameCenter.GameCenterPlatform();
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {

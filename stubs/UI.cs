@@ -12,8 +12,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (var c in calls.ToArray()) c(); }
     }
 
@@ -22,8 +20,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T>> calls = new List<UnityAction<T>>();
 
         public void AddListener(UnityAction<T> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke(T arg) { foreach (var c in calls.ToArray()) c(arg); }
     }
 }
@@ -72,9 +68,7 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent { }
-
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+        public UnityEvent onClick = new UnityEvent();
     }
 
     public class Toggle : Selectable
