@@ -402,7 +402,7 @@ static class PlayField
         res.OverUI = Kit.Obj("OverUI", "ResultUI", false);
         res.ExtraAds = Kit.Obj("ExtraAds", "ResultUI", false);
         AdsManager ads = Kit.C<AdsManager>("AdsManager");
-        Kit.Btn("ExtraAds", "ResultUI", ads.ShowExtraRewardedVideo);
+        Kit.Btn("ExtraAds", "ResultUI", () => { ads.ShowExtraRewardedVideo(); res.ExtraAds.SetActive(false); });
         res.RewardBoard = Kit.Obj("RewardBoard", "ResultUI", false);
         Kit.Txt("RewardBoard", "ResultUI", "NEW ITEM!");
         Kit.Txt("Txt_Clear", "ClearUI", "STAGE CLEAR");

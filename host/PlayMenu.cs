@@ -414,6 +414,7 @@ static class PlayMenu
         Button("AppRating_Yes", "Menu_AppRating", () => { om.AppRating_Yes(); rating.SetActive(false); });
         Button("AppRating_No", "Menu_AppRating", om.AppRating_No);
         High(w, rating, null);
+        High("Menu_Exit", rating, null);
 
         LanguageManager lm = Kit.C<LanguageManager>("LanguageManager");
         Kit.Obj("LanguageManager", "MainUI");

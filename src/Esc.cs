@@ -50,6 +50,7 @@ public class Esc : MonoBehaviour {
 
     public void EscapeApp()
     {
+        MM.AppRatingCheck = PlayerPrefs.GetInt("AppRatingCheck");
         if (MM.AppRatingCheck == 0)
         {
             MM.AppRatingMenu.SetActive(true);

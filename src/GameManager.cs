@@ -589,6 +589,12 @@ public class GameManager : MonoBehaviour
             ComboTxt.text = string.Format("{0} COMBO", Combo);
             ComboTxt.GetComponent<Shake>().shake = .25f;
             Combo_ = Combo;
+
+            foreach (GameObject Slot in Items)
+            {
+                Item SlotItem = Slot.GetComponent<Item>();
+                SlotItem.Combo = (value == 0) ? 0 : SlotItem.Combo + 1;
+            }
         }
     }
     //Monster Speed

@@ -581,7 +581,7 @@ public class MainManager : MonoBehaviour
         {
             RP -= NeedRP;
             PlayerPrefs.SetInt("RP", RP);
-            StatPoint++;
+            StatPoint = PlayerPrefs.GetInt("StatPoint") + 1;
             PlayerPrefs.SetInt("StatPoint", StatPoint);
             PlayerPrefs.SetInt("Lv", 1);
             PlayerPrefs.SetInt("Exp", 0);
@@ -595,7 +595,7 @@ public class MainManager : MonoBehaviour
 
     public void AcivementCheck()
     {
-        switch (GM.Rank)
+        switch (GM.top_rank)
         {
             case 1:
                 Social.ReportProgress("ACHIEVEMENT_ID_RANK_1", 100f, (bool success) =>

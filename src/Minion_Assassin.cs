@@ -96,8 +96,6 @@ public class Minion_Assassin : Monster {
 				if(PatternCounter < 2)
 				{
 					PatternWork();
-					GM.PM.BoxMoveR.ClosestEnemy_R = null;
-					GM.PM.BoxMoveL.ClosestEnemy_L = null;
 				}
 				PatternCounter++;
 				StartCoroutine("ReMove");

@@ -88,8 +88,6 @@ public class Minion_Named : Monster {
 				if(PatternCounter < 2)
 				{
 					PatternWork();
-					GM.PM.BoxMoveR.ClosestEnemy_R = null;
-					GM.PM.BoxMoveL.ClosestEnemy_L = null;
 				}
 				PatternCounter++;
 				StartCoroutine("ReMove");

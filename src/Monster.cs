@@ -321,12 +321,14 @@ public class Monster : MonoBehaviour {
 		GM.MonsterAS.Play();
 
 		if(IsBoss) {
-			// Destroy takes effect at the end of the frame, so a boss still runs the two lines
-			// below.
+			// Destroy takes effect at the end of the frame, so a boss is still moved away below;
+			// having no pool, it is not handed back to one.
 			Destroy(gameObject);
 		}
 		transform.position = new Vector3(99.0f, -0.39f, 0.0f);
-		Pool.Dispose();
+		if(!IsBoss) {
+			Pool.Dispose();
+		}
 	}
 	#endregion
 

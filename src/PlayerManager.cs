@@ -182,13 +182,17 @@ public class PlayerManager : MonoBehaviour {
             //Attacked
             if (value == PlayerState.Attacked)
             {
+                if (Shield)
+                    ActiveSkill.SkillOn = false;
+
                 Eff_Attacked.Play();
 
                 if (HP > 0)
                 {
                     Audio.clip = AttackedSound;
                     Audio.Play();
-                    Event_Player_Attacked();
+                    if (Event_Player_Attacked != null)
+                        Event_Player_Attacked();
 
                     StartCoroutine("OnAttacked");
                 }
@@ -475,6 +479,9 @@ public class PlayerManager : MonoBehaviour {
 
         set
         {
+            if (Shield)
+                return;
+
             _HP = Mathf.Clamp(value, 0, _HP);
 
             LostHP(); 
@@ -533,7 +540,7 @@ public class PlayerManager : MonoBehaviour {
         ApproachRange = 1.5f;
         PlayerSpeed = 150f;
         GoldChance = 5 + (GoldLevel * 5);
-        RPChance += (RPLevel * 1);
+        RPChance = (RPLevel * 1);
 
     }
 

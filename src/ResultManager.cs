@@ -74,7 +74,7 @@ public class ResultManager : MonoBehaviour
         }
         if (GM.GS == GameState.Over)
         {
-            if (GM.WS == WaveState.OneStage)
+            if (GM.WS == WaveState.OneStage || GM.WS == WaveState.Jungle || GM.WS == WaveState.RunMode)
             {
                 FailedUI.SetActive(true);
             }
@@ -173,7 +173,8 @@ public class ResultManager : MonoBehaviour
 
     IEnumerator ResultGold()
     {
-        Gold++;
+        if (Gold < GM.InstanteGold)
+            Gold++;
         GoldTxt.text = string.Format("{0}", Gold);
         yield return new WaitForSeconds(0.01f);
         if (Gold < GM.InstanteGold)
@@ -183,7 +184,8 @@ public class ResultManager : MonoBehaviour
     }
     IEnumerator ResultKill()
     {
-        Kill++;
+        if (Kill < GM.KillCount)
+            Kill++;
         KillTxt.text = string.Format("{0}", Kill);
         yield return new WaitForSeconds(0.01f);
         if (Kill < GM.KillCount)

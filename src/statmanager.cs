@@ -56,25 +56,10 @@ public class StatManager : MonoBehaviour {
     }
 
     void ButtonCheck() {
-        if (StatPoint > 0) {
-            if (ATRLevel <= 5) {
-                BtnATR.SetActive(true);
-            }
-            if (HpLevel <= 3) {
-                BtnHP.SetActive(true);
-            }
-            if (GoldLevel <= 5) {
-                BtnGold.SetActive(true);
-            }
-            if (RPLevel <= 2) {
-                BtnRP.SetActive(true);
-            }
-        } else {
-            BtnATR.SetActive(false);
-            BtnHP.SetActive(false);
-            BtnGold.SetActive(false);
-            BtnRP.SetActive(false);
-        }
+        BtnATR.SetActive(StatPoint > 0 && ATRLevel <= 5);
+        BtnHP.SetActive(StatPoint > 0 && HpLevel <= 3);
+        BtnGold.SetActive(StatPoint > 0 && GoldLevel <= 5);
+        BtnRP.SetActive(StatPoint > 0 && RPLevel <= 2);
     }
 
     public void LvUp_ATR() {

@@ -141,18 +141,6 @@ namespace UnityEngine
             down.UnionWith(pressed);
             pressed.Clear();
             time += Time.deltaTime;
-            if (timeScale > 0f)
-            {
-                Each("FixedUpdate");
-                Physics.Step(FrameTime * timeScale);
-                foreach (Coroutine c in routines.ToArray())
-                {
-                    if (!c.done && c.wait is WaitForFixedUpdate && c.stepped != frame)
-                    {
-                        Advance(c);
-                    }
-                }
-            }
             foreach (GameObject go in Live())
             {
                 for (int i = 0; i < go.comps.Count; i++)
@@ -162,6 +150,18 @@ namespace UnityEngine
                     {
                         c.started = true;
                         Call(c, "Start", null);
+                    }
+                }
+            }
+            if (timeScale > 0f)
+            {
+                Each("FixedUpdate");
+                Physics.Step(FrameTime * timeScale);
+                foreach (Coroutine c in routines.ToArray())
+                {
+                    if (!c.done && c.wait is WaitForFixedUpdate && c.stepped != frame)
+                    {
+                        Advance(c);
                     }
                 }
             }

@@ -1,6 +1,6 @@
 /*
  * Test harness: each test plays the game from the start, on the scenes host/ builds and through its typed
- * commands, with a saves file of its own and a seeded Random.
+ * commands, with a saves file of its own and a seeded Random; what the game prints is kept (Log).
  */
 using System;
 using System.IO;
@@ -14,9 +14,12 @@ using UnityEngine.SceneManagement;
 public sealed class Game : IDisposable
 {
     readonly string dir = Directory.CreateTempSubdirectory("game-test").FullName;
+    readonly TextWriter console = Console.Out;
+    readonly StringWriter log = new StringWriter();
 
     public Game(int seed = 1)
     {
+        Console.SetOut(log);
         Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(dir, "test.prefs"));
         Engine.Reset();
         UnityEngine.Random.InitState(seed);
@@ -42,6 +45,9 @@ public sealed class Game : IDisposable
         return this;
     }
 
+    // what the game printed so far: a logged exception is a line "Exception: ..."
+    public string Log => log.ToString();
+
     public static GameObject Obj(string name)
     {
         return Engine.SceneObjects.First(g => g.name == name);
@@ -60,6 +66,7 @@ public sealed class Game : IDisposable
     public void Dispose()
     {
         Engine.Reset();
+        Console.SetOut(console);
         Directory.Delete(dir, true);
     }
 }

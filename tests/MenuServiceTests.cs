@@ -109,6 +109,20 @@ public class MenuServiceTests
         g.Do("click Close_Box", "click FieldBox");
         Assert.Equal(3, PlayerPrefs.GetInt("Box2"));
         Assert.False(Active("FieldBox"));
+        // an endless run lost with no kill: the result counts nothing and offers the extra ad (seed 4) once
+        UnityEngine.Random.InitState(4);
+        g.Do("click Open_Endless", "click EndlessStart", "wait 4");
+        GameManager gm = Game.Find<GameManager>();
+        for (int i = 0; i < 600 && gm.GS == GameState.Play; i++)
+        {
+            g.Do("wait 0.1");
+        }
+        g.Do("wait 2");
+        Assert.Equal(("0", "0"), (Text("GoldTxt"), Text("KillTxt")));
+        Assert.True(Active("ExtraAds"));
+        g.Do("click ExtraAds");
+        Assert.Equal(6, PlayerPrefs.GetInt("Box2"));
+        Assert.False(Active("ExtraAds"));
     }
 
     [Fact]
@@ -148,7 +162,8 @@ public class MenuServiceTests
         g.Do("click AppRating_Yes");
         Assert.Equal(5, PlayerPrefs.GetInt("Box0"));
         Assert.False(Active("Menu_Option"));
-        g.Do("click Open_Option", "click EscapeApp");
+        g.Do("key escape", "key escape", "click ExitApp");   // the popup, the exit window: answered, it quits at once
+        Assert.False(Active("Menu_AppRating"));
         Assert.True(Engine.QuitRequested);
     }
 
@@ -228,12 +243,14 @@ public class MenuServiceTests
     [Fact]
     public void AchievementsAndLeaderboards()
     {
-        using Game g = Menu(("ClearStage", 1), ("Have_Skin1", 1), ("TotalLevel", 12), ("TotalKill", 345));
-        string o = Printed(g, "click AcivementCheck", "click RankingCheck");
+        // back from an endless run that reached rank 2: the menu gives its reward and keeps it as top_rank
+        using Game g = Menu(("ClearStage", 1), ("Have_Skin1", 1), ("TotalLevel", 12), ("TotalKill", 345), ("Rank", 2));
+        string o = Printed(g, "click Close_Reward", "click AcivementCheck", "click RankingCheck");
         Assert.Contains("ACHIEVEMENT_ID_FIRST_CLEAR", o);
         Assert.Contains("ACHIEVEMENT_ID_SKIN_1", o);
         Assert.DoesNotContain("ACHIEVEMENT_ID_SKIN_2", o);
-        Assert.DoesNotContain("ACHIEVEMENT_ID_RANK", o);
+        Assert.Contains("ACHIEVEMENT_ID_RANK_2", o);
+        Assert.DoesNotContain("ACHIEVEMENT_ID_RANK_1", o);
         Assert.Contains("score 12 on LEADERBOARD_ID_TOTAL_LEVEL", o);
         Assert.Contains("score 345 on LEADERBOARD_ID_KILLER", o);
     }
@@ -275,7 +292,10 @@ public class MenuServiceTests
         Assert.True(Active("Menu_Exit"));
         g.Do("click ExitApp");
         Assert.True(Active("Menu_AppRating"));
-        g.Do("click Close_AppRating", "key escape");
+        g.Do("key escape");                            // the prompt alone
+        Assert.False(Active("Menu_AppRating"));
+        Assert.True(Active("Menu_Exit"));
+        g.Do("key escape");
         Assert.False(Active("Menu_Exit"));
         GameManager gm = Game.Find<GameManager>();
         g.Do("click Open_Map", "click Stage2", "click StageStart", "wait 4");

@@ -89,8 +89,12 @@ public class MenuTests
     [Fact]
     public void Stats()
     {
-        using Game g = Menu(("StatPoint", 2));
-        g.Do("click Button_Plus", "click LvUp_ATR", "click LvUp_Hp");
+        using Game g = Menu(("StatPoint", 3), ("GoldLevel", 5), ("RPLevel", 3));
+        g.Do("click Button_Plus");
+        Assert.True(On("LvUp_ATR") && On("LvUp_Hp") && On("LvUp_Gold") && !On("LvUp_RP"));   // RP past its cap
+        g.Do("click LvUp_Gold", "click LvUp_Gold");                                          // the press that reaches the cap hides it
+        Assert.Equal((2, 6), (PlayerPrefs.GetInt("StatPoint"), PlayerPrefs.GetInt("GoldLevel")));
+        g.Do("click LvUp_ATR", "click LvUp_Hp");
         Assert.Equal((0, 1, 1), (PlayerPrefs.GetInt("StatPoint"), PlayerPrefs.GetInt("ATRLevel"), PlayerPrefs.GetInt("HpLevel")));
         Assert.Equal(("0", "39", "x3"), (Txt("Stat_Point"), Txt("Stat_ATR"), Txt("Stat_HP")));
         Assert.False(On("Button_Plus") || On("LvUp_ATR") || On("LvUp_Gold"));
@@ -98,13 +102,14 @@ public class MenuTests
         PlayerManager pm = Play(g);
         Assert.Equal(3, pm.MaxHP);
         Assert.Equal(3.9f, pm.AttackRange, 3);
+        Assert.Equal((35, 3), (pm.GoldChance, pm.RPChance));
     }
 
     [Fact]
     public void Rebirth()
     {
-        using Game g = Menu(("Lv", 20), ("RP", 1000));
-        g.Do("click Button_Rebirth");
+        using Game g = Menu(("Lv", 20), ("RP", 1000), ("StatPoint", 1));
+        g.Do("click Button_Plus", "click LvUp_ATR", "click Close_Stat", "click Button_Rebirth");   // a point spent stays spent
         Assert.Equal(("20", "750"), (Txt("Rebirth_NeedLevelTxt"), Txt("Rebirth_NeedRPTxt")));
         g.Do("click Rebirth");
         Assert.Equal((250, 1, 1, 1), (PlayerPrefs.GetInt("RP"), PlayerPrefs.GetInt("Lv"), PlayerPrefs.GetInt("StatPoint"), PlayerPrefs.GetInt("RebirthCount")));

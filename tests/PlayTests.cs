@@ -53,6 +53,15 @@ public class PlayTests
         return hit ? e : null;
     }
 
+    // no more strikes, until play ends (a minute at most)
+    static void Idle(Game g)
+    {
+        for (int i = 0; i < 1200 && GM.GS == GameState.Play; i++)
+        {
+            g.Do("wait 0.05");
+        }
+    }
+
     static void Fight(Game g, Func<bool> until, float? walk = null)
     {
         for (int i = 0; i < 3000 && GM.GS == GameState.Play && !until(); i++)
@@ -94,7 +103,7 @@ public class PlayTests
         PlayerPrefs.SetInt("CurrentWorld", 4);
         GameManager gm = Enter(g, 149);
         HashSet<string> seen = new HashSet<string>();
-        for (int i = 0; i < 2000 && seen.Count < 5 && gm.GS == GameState.Play; i++)
+        for (int i = 0; i < 2000 && seen.Count < 6 && gm.GS == GameState.Play; i++)
         {
             float px = X(gm.Player);
             var before = Enemies().Select(o => o.GetComponent<Monster>()).Where(m => m != null)
@@ -126,8 +135,14 @@ public class PlayTests
             {
                 seen.Add("tanker takes three strikes");
             }
+            else if ((m is Minion_Assassin || m is Minion_Named) && (before[e].hp, m.HP) == (3, 2)
+                && ((m as Minion_Assassin)?.PatternCounter ?? ((Minion_Named)m).PatternCounter) == 1)
+            {
+                seen.Add("assassin or named: one mark and one HP a strike");
+            }
         }
-        Assert.True(seen.Count == 5, "seen: " + string.Join(", ", seen));
+        Assert.True(seen.Count == 6, "seen: " + string.Join(", ", seen));
+        Assert.DoesNotContain("Exception:", g.Log);
     }
 
     [Fact]
@@ -173,6 +188,7 @@ public class PlayTests
         Assert.True(battle && wrong && stun && heal && broke && ult);
         Assert.Equal(GameState.Clear, gm.GS);
         Assert.Equal(30, PlayerPrefs.GetInt("ClearStage"));
+        Assert.DoesNotContain("Exception:", g.Log);
     }
 
     [Fact]
@@ -198,6 +214,13 @@ public class PlayTests
             if (s == 2)
             {
                 Assert.True(a.SkillOn && gm.PM.Shield && a.Skill2_Shield.activeSelf);
+                int hearts = gm.PM.HP;
+                for (int i = 0; i < 300 && gm.PM.Shield; i++)
+                {
+                    g.Do("wait 0.01");                    // no strikes: the next hit breaks the shield
+                }
+                Assert.True(gm.PM.God && !a.SkillOn && !a.Skill2_Shield.activeSelf);
+                Assert.Equal(hearts, gm.PM.HP);
                 continue;
             }
             Assert.True(a.SkillReady && Shown("Skill_Right"));
@@ -213,6 +236,7 @@ public class PlayTests
             {
                 Assert.True(X(gm.Player) > px + 5);   // the dash
             }
+            Assert.DoesNotContain("Exception:", g.Log);
         }
     }
 
@@ -257,6 +281,11 @@ public class PlayTests
         Assert.True(left && right);
         Assert.True(gm.KillCount + Enemies().Count(e => e.GetComponent<Boss>() == null) >= 50);
         Assert.Equal(gm.KillCount.ToString(), gm.Txt_NumberOfMonster.text);
+        Idle(g);                                         // no more strikes: the hearts run out
+        Assert.Equal(GameState.Over, gm.GS);
+        g.Do("wait 3", "click Button_Home_Failed", "wait 1");
+        Assert.Equal(GameState.Start, GM.GS);
+        Assert.DoesNotContain("Exception:", g.Log);
     }
 
     [Fact]
@@ -272,6 +301,13 @@ public class PlayTests
         Fight(g, () => gm.KillCount >= 10);
         Assert.True(X(gm.Player) > 10);
         Assert.InRange(X(Game.Obj("DeadZone")), dead + 1, X(gm.Player));
+        Idle(g);                                         // no more strikes: the hearts run out
+        Assert.Equal(GameState.Over, gm.GS);
+        g.Do("wait 2");
+        Assert.True(Shown("FailedUI"));
+        g.Do("click Button_Home_Failed", "wait 1");
+        Assert.Equal(GameState.Start, GM.GS);
+        Assert.DoesNotContain("Exception:", g.Log);
     }
 
     [Fact]
@@ -288,16 +324,18 @@ public class PlayTests
         Assert.NotEmpty(xs);
         g.Do("wait 1");
         Assert.Equal(xs, Enemies().Select(X).ToArray());
+        g.Do("click Button_UnPause");
+        Assert.Equal(GameState.Play, gm.GS);
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(Shown("Menu_Pause"));
+        g.Do("tap Button_Pause");                        // pauses again after Button_UnPause
+        Assert.Equal(GameState.Pause, gm.GS);
         g.Do("tap Button_Pause");
         Assert.Equal(GameState.Play, gm.GS);
         Assert.Equal(1, Time.timeScale);
         g.Do("suspend", "resume");
         Assert.Equal(GameState.Pause, gm.GS);
         Assert.Equal(0, Time.timeScale);
-        g.Do("click Button_UnPause");
-        Assert.Equal(GameState.Play, gm.GS);
-        Assert.Equal(1, Time.timeScale);
-        Assert.False(Shown("Menu_Pause"));
     }
 
     [Fact]
@@ -371,5 +409,15 @@ public class PlayTests
         Fight(g, () => !Exists("Barrel"), X(Game.Obj("Barrel")) + 2);
         Assert.False(Exists("Barrel"));
         Assert.True(X(crate) < cx);
+
+        // item 3 (seed 1): seven combos in a row give 1000 points
+        using Game h = new Game(1);
+        PlayerPrefs.SetInt("ClearStage", 1);
+        gm = Enter(h, 2);
+        slot = Game.Get<Item>("Item0");
+        Fight(h, () => slot.Num != 0, X(Game.Obj("Item_Dropped")));
+        Assert.Equal((3, 0), (slot.Num, gm.KillCount));
+        Fight(h, () => gm.KillCount >= 7);
+        Assert.Equal(7 * 10 + 1000, gm.Score);
     }
 }
