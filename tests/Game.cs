@@ -38,6 +38,15 @@ public sealed class Game : IDisposable
         return o.ToString();
     }
 
+    // no strikes: runs the game until done (a minute at most)
+    public void Idle(Func<bool> done)
+    {
+        for (int i = 0; i < 600 && !done(); i++)
+        {
+            Do("wait 0.1");
+        }
+    }
+
     // a first start: title, English, the cartoon's pages, then the main menu
     public Game ToMenu()
     {

@@ -113,10 +113,7 @@ public class MenuServiceTests
         UnityEngine.Random.InitState(4);
         g.Do("click Open_Endless", "click EndlessStart", "wait 4");
         GameManager gm = Game.Find<GameManager>();
-        for (int i = 0; i < 600 && gm.GS == GameState.Play; i++)
-        {
-            g.Do("wait 0.1");
-        }
+        g.Idle(() => gm.GS != GameState.Play);
         g.Do("wait 2");
         Assert.Equal(("0", "0"), (Text("GoldTxt"), Text("KillTxt")));
         Assert.True(Active("ExtraAds"));

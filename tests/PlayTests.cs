@@ -53,13 +53,16 @@ public class PlayTests
         return hit ? e : null;
     }
 
-    // no more strikes, until play ends (a minute at most)
-    static void Idle(Game g)
+    // no more strikes: the hearts run out, the failed panel's Home leads back to the menu
+    static void FallAndGoHome(Game g)
     {
-        for (int i = 0; i < 1200 && GM.GS == GameState.Play; i++)
-        {
-            g.Do("wait 0.05");
-        }
+        GameManager gm = GM;
+        g.Idle(() => gm.GS != GameState.Play);
+        Assert.Equal(GameState.Over, gm.GS);
+        g.Do("wait 3");
+        Assert.True(Shown("FailedUI"));
+        g.Do("click Button_Home_Failed", "wait 1");
+        Assert.Equal(GameState.Start, GM.GS);
     }
 
     static void Fight(Game g, Func<bool> until, float? walk = null)
@@ -281,10 +284,7 @@ public class PlayTests
         Assert.True(left && right);
         Assert.True(gm.KillCount + Enemies().Count(e => e.GetComponent<Boss>() == null) >= 50);
         Assert.Equal(gm.KillCount.ToString(), gm.Txt_NumberOfMonster.text);
-        Idle(g);                                         // no more strikes: the hearts run out
-        Assert.Equal(GameState.Over, gm.GS);
-        g.Do("wait 3", "click Button_Home_Failed", "wait 1");
-        Assert.Equal(GameState.Start, GM.GS);
+        FallAndGoHome(g);
         Assert.DoesNotContain("Exception:", g.Log);
     }
 
@@ -301,12 +301,7 @@ public class PlayTests
         Fight(g, () => gm.KillCount >= 10);
         Assert.True(X(gm.Player) > 10);
         Assert.InRange(X(Game.Obj("DeadZone")), dead + 1, X(gm.Player));
-        Idle(g);                                         // no more strikes: the hearts run out
-        Assert.Equal(GameState.Over, gm.GS);
-        g.Do("wait 2");
-        Assert.True(Shown("FailedUI"));
-        g.Do("click Button_Home_Failed", "wait 1");
-        Assert.Equal(GameState.Start, GM.GS);
+        FallAndGoHome(g);
         Assert.DoesNotContain("Exception:", g.Log);
     }
 

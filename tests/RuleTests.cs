@@ -56,21 +56,13 @@ public class RuleTests
         }
     }
 
-    static void Idle(Game g, Func<bool> done)
-    {
-        for (int i = 0; i < 600 && !done(); i++)
-        {
-            g.Do("wait 0.1");
-        }
-    }
-
     // lost: nothing saved, no bamboo back; then cleared with a heart lost (no miss): the no-damage star goes
     [Fact]
     public void StageFailureAgainstClearAndRate()
     {
         using Game g = Start(() => PlayerPrefs.SetInt("ClearStage", 1));
         GameManager gm = Play(g, 2);
-        Idle(g, () => gm.GS != GameState.Play);         // no strikes: the hearts run out
+        g.Idle(() => gm.GS != GameState.Play);          // no strikes: the hearts run out
         Assert.Equal(GameState.Over, gm.GS);
         Assert.Equal(0, gm.StageRate);
         g.Do("wait 3");
@@ -82,7 +74,7 @@ public class RuleTests
 
         g.Do("click Button_ReStart_Failed", "wait 4");  // the same stage again
         gm = Game.Find<GameManager>();
-        Idle(g, () => gm.PM.HP < 2);                    // half the hearts lost
+        g.Idle(() => gm.PM.HP < 2);                     // half the hearts lost
         Fight(g, () => gm.GS != GameState.Play);
         Assert.Equal(GameState.Clear, gm.GS);
         Assert.Equal(2, gm.StageRate);
