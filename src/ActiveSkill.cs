@@ -145,6 +145,7 @@ public class ActiveSkill : MonoBehaviour
                     Skill4_DashAttackZone.transform.localPosition = new Vector3(1, 0, 0);
                     DashEndPosition = PP.x + 6;
 
+                    StopCoroutine("DashRight");
                     StartCoroutine("DashRight");
 
                     PM.BoxMoveR.PlayerImg.GetComponent<Animator>().SetTrigger("Miss");
@@ -195,6 +196,7 @@ public class ActiveSkill : MonoBehaviour
                     Skill4_DashAttackZone.transform.localPosition = new Vector3(-1, 0, 0);
                     DashEndPosition = PP.x - 6;
 
+                    StopCoroutine("DashLeft");
                     StartCoroutine("DashLeft");
 
                     PM.BoxMoveL.PlayerImg.GetComponent<Animator>().SetTrigger("Miss");
@@ -610,7 +612,7 @@ public class ActiveSkill : MonoBehaviour
 
         yield return new WaitForSeconds(0.1f);
 
-        if (Skill4EffCount < Eff_Skill4_Wind.Length - 1)
+        if (Skill4EffCount < Eff_Skill4_Wind.Length)
         {
             StartCoroutine("Skill4_Eff");
         }
@@ -630,7 +632,7 @@ public class ActiveSkill : MonoBehaviour
 
         yield return new WaitForFixedUpdate();
 
-        if (P.x <= DashEndPosition)
+        if (P.x < DashEndPosition)
         {
             StartCoroutine("DashRight");
         }
@@ -647,7 +649,7 @@ public class ActiveSkill : MonoBehaviour
 
         yield return new WaitForFixedUpdate();
 
-        if (P.x >= DashEndPosition)
+        if (P.x > DashEndPosition)
         {
             StartCoroutine("DashLeft");
         }

@@ -95,7 +95,8 @@ public class Boss : Monster
         this.MonsterState = MS;
         this.HealthPoint = _BossHP;
         this.StunMode = _Stun;
-        this.MoveSpeed = 7.0f;
+        if (_Ult == false)
+            this.MoveSpeed = 7.0f;
 
         Move();
         DodgeMove();
@@ -112,7 +113,8 @@ public class Boss : Monster
         if (GM.GS == GameState.Over)
         {
             StopAllCoroutines();
-            Battle = false;
+            if (Battle == true)
+                Battle = false;
         }
     }
 
@@ -445,7 +447,7 @@ public class Boss : Monster
 
     IEnumerator Healing()
     {
-        _BossHP++;
+        _BossHP = Mathf.Clamp(_BossHP + 1, 0, HPOrigin);
         yield return new WaitForSeconds(0.5f);
         if (HealMode == true)
         {

@@ -366,6 +366,7 @@ public class BoxManager : MonoBehaviour {
 	public void Escape()
 	{
 		StopAllCoroutines ();
+		MM.UIAS.loop = false;
 		UnlockEff.Stop ();
 		UnlockEff2.Stop ();
 	}

@@ -96,7 +96,7 @@ public class BoxMove : MonoBehaviour
                     }
                 }
 
-                if (PM.PS != PlayerState.Attacked && PM.PS != PlayerState.Miss && PM.PS != PlayerState.Miss && ClosestEnemy_R != null || Bullet_R != null)
+                if (PM.PS != PlayerState.Attacked && PM.PS != PlayerState.Miss && PM.PS != PlayerState.Miss && (ClosestEnemy_R != null || Bullet_R != null))
                 {
                     PM.PS = PlayerState.Move;
 
@@ -137,7 +137,7 @@ public class BoxMove : MonoBehaviour
                     }
                 }
 
-                if (PM.PS != PlayerState.Attacked && PM.PS != PlayerState.Miss && PM.PS != PlayerState.Miss && ClosestEnemy_L != null || Bullet_L != null)
+                if (PM.PS != PlayerState.Attacked && PM.PS != PlayerState.Miss && PM.PS != PlayerState.Miss && (ClosestEnemy_L != null || Bullet_L != null))
                 {
                     PM.PS = PlayerState.Move;
 
@@ -293,7 +293,7 @@ public class BoxMove : MonoBehaviour
                 }
             }
 
-            if (Distance_Bullet_R != 0)
+            if (Bullet_R != null)
             {
                 if (Distance_Bullet_R <= PM.AttackRange)
                 {
@@ -327,7 +327,7 @@ public class BoxMove : MonoBehaviour
                 }
             }
 
-            if (Distance_Bullet_L != 0)
+            if (Bullet_L != null)
             {
                 if (Distance_Bullet_L <= PM.AttackRange)
                 {
@@ -545,7 +545,7 @@ public class BoxMove : MonoBehaviour
                     }
                 }
 
-                if (PM.PS != PlayerState.Attacked && PM.PS != PlayerState.Miss && PM.PS != PlayerState.Miss && ClosestEnemy_R != null || Bullet_R != null)
+                if (PM.PS != PlayerState.Attacked && PM.PS != PlayerState.Miss && PM.PS != PlayerState.Miss && (ClosestEnemy_R != null || Bullet_R != null))
                 {
                     PM.PS = PlayerState.Move;
 
@@ -585,7 +585,7 @@ public class BoxMove : MonoBehaviour
                     }
                 }
 
-                if (PM.PS != PlayerState.Attacked && PM.PS != PlayerState.Miss && PM.PS != PlayerState.Miss && ClosestEnemy_L != null || Bullet_L != null)
+                if (PM.PS != PlayerState.Attacked && PM.PS != PlayerState.Miss && PM.PS != PlayerState.Miss && (ClosestEnemy_L != null || Bullet_L != null))
                 {
                     PM.PS = PlayerState.Move;
 
@@ -632,7 +632,7 @@ public class BoxMove : MonoBehaviour
                         }
                     }
 
-                    if (PM.PS != PlayerState.Attacked && PM.PS != PlayerState.Miss && PM.PS != PlayerState.Miss && ClosestEnemy_R != null || Bullet_R != null)
+                    if (PM.PS != PlayerState.Attacked && PM.PS != PlayerState.Miss && PM.PS != PlayerState.Miss && (ClosestEnemy_R != null || Bullet_R != null))
                     {
                         PM.PS = PlayerState.Move;
 
@@ -676,7 +676,7 @@ public class BoxMove : MonoBehaviour
                         }
                     }
 
-                    if (PM.PS != PlayerState.Attacked && PM.PS != PlayerState.Miss && PM.PS != PlayerState.Miss && ClosestEnemy_L != null || Bullet_L != null)
+                    if (PM.PS != PlayerState.Attacked && PM.PS != PlayerState.Miss && PM.PS != PlayerState.Miss && (ClosestEnemy_L != null || Bullet_L != null))
                     {
                         PM.PS = PlayerState.Move;
 
@@ -721,7 +721,7 @@ public class BoxMove : MonoBehaviour
                     }
                 }
 
-                if (PM.PS != PlayerState.Attacked && PM.PS != PlayerState.Miss && PM.PS != PlayerState.Miss && ClosestEnemy_R != null || Bullet_R != null)
+                if (PM.PS != PlayerState.Attacked && PM.PS != PlayerState.Miss && PM.PS != PlayerState.Miss && (ClosestEnemy_R != null || Bullet_R != null))
                 {
                     PM.PS = PlayerState.Move;
 
@@ -762,7 +762,7 @@ public class BoxMove : MonoBehaviour
                     }
                 }
 
-                if (PM.PS != PlayerState.Attacked && PM.PS != PlayerState.Miss && PM.PS != PlayerState.Miss && ClosestEnemy_L != null || Bullet_L != null)
+                if (PM.PS != PlayerState.Attacked && PM.PS != PlayerState.Miss && PM.PS != PlayerState.Miss && (ClosestEnemy_L != null || Bullet_L != null))
                 {
                     PM.PS = PlayerState.Move;
 

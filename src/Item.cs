@@ -68,7 +68,7 @@ public class Item : MonoBehaviour {
                 switch(Num)
                 {
                     case 1:
-                        Player.AttackRange -= 1f;
+                        Player.Item_AttackRange -= 1;
                         // Setting Num to 0 shows sprite 0 and, being zero, does not switch the
                         // state back On.
                         Num = 0;

@@ -40,8 +40,8 @@ public class JungleManager : MonoBehaviour {
     bool _SpawnPause;
 
     /// <summary>
-    /// Setting true stops the Spawn chain and starts UnPauseSpawn, which sets this back to false
-    /// and restarts Spawn after one second.
+    /// Setting true while monsters remain to spawn stops the Spawn chain and starts UnPauseSpawn,
+    /// which sets this back to false and restarts Spawn after one second.
     /// </summary>
     public bool SpawnPause
     {
@@ -49,9 +49,10 @@ public class JungleManager : MonoBehaviour {
         set
         {
             _SpawnPause = value;
-            if(value)
+            if(value && this.SpawnCount > 0)
             {
                 this.StopCoroutine("Spawn");
+                this.StopCoroutine("UnPauseSpawn");
                 this.StartCoroutine("UnPauseSpawn");
             }
             if(!value)

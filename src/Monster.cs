@@ -160,7 +160,7 @@ public class Monster : MonoBehaviour {
 			CurrentSpeed.x = 0;
 		}
 
-		if(GM.PM.PS == PlayerState.Attacked) {
+		if(GM.PM.PS == PlayerState.Attacked && MS != MonsterState.Wait) {
 			MS = MonsterState.Wait;
 		}
 

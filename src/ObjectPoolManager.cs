@@ -10,8 +10,8 @@ using UnityEngine;
 
 public class ObjectPoolManager : MonoBehaviour {
 	/// <summary>
-	/// Set in Awake and cleared in OnDestroy; GetInstance returns null before the first Awake and
-	/// after destruction.
+	/// Set in Awake and cleared in that manager's OnDestroy; GetInstance returns null before the
+	/// first Awake and after its destruction.
 	/// </summary>
 	static ObjectPoolManager singleton;
 
@@ -194,11 +194,12 @@ public class ObjectPoolManager : MonoBehaviour {
 	}
 
 	void OnDestroy() {
-		// Disposes the death, break and coin pools, then clears singleton so later GetInstance
-		// calls return null.
+		// Disposes the death, break and coin pools, then clears singleton if it is this manager, so
+		// later GetInstance calls return null.
 		DeadEffPool.Dispose();
 		BreakEffPool.Dispose();
 		GoldPool.Dispose();
-		singleton = null;
+		if(singleton == this)
+			singleton = null;
 	}
 }

@@ -422,8 +422,8 @@ public class PlayerManager : MonoBehaviour {
         get { return _ItemAttackRange; }
         set
         {
+            AttackRange += value - _ItemAttackRange;
             _ItemAttackRange = value;
-            AttackRange += Item_AttackRange;
         }
     }
 

@@ -46,6 +46,8 @@ public class PotionManager : MonoBehaviour
         PotionCountTxt[4].text = string.Format("{0}", PotionMana);
         PotionCountTxt[5].text = string.Format("{0}", PotionExp);
 
+        Language = PlayerPrefs.GetInt("Language");
+
         GM.CurrentPotion = 0;
         CurrentPotion = 1;
         SelectPotion();
@@ -53,8 +55,6 @@ public class PotionManager : MonoBehaviour
         CheckImg.gameObject.SetActive(false);
         Confirm.image.sprite = ConfirmButton[0];
         Info.SetActive(false);
-
-        Language = PlayerPrefs.GetInt("Language");
     }
 
     public void BuyPotion()

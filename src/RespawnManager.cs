@@ -74,7 +74,8 @@ public class RespawnManager : MonoBehaviour
 
             if (value)
             {
-                StopCoroutine("Spawn");
+                StopCoroutine("Respawn2");
+                StopCoroutine("UnPauseSpawn");
                 StartCoroutine("UnPauseSpawn");
             }
         }
@@ -84,6 +85,11 @@ public class RespawnManager : MonoBehaviour
     {
         yield return new WaitForSeconds(1.0f);
         SpawnPause = false;
+        if (this.MinionCount > 0 && this.GM.Boss == false)
+        {
+            StopCoroutine("Respawn2");
+            StartCoroutine("Respawn2");
+        }
     }
 
     IEnumerator Respawn2()

@@ -33,6 +33,9 @@ public class TitleManager : MonoBehaviour {
             PlayerPrefs.SetInt("Sound", 1);
         }
 
+        CurrentTime = System.DateTime.Now;
+        long.TryParse(PlayerPrefs.GetString("RewardTime"), out RewardTimeLong);
+        RewardTime = System.DateTime.FromBinary(RewardTimeLong);
         CompareTime = RewardTime - CurrentTime;
         RankReward = PlayerPrefs.GetInt("RankReward");
         if (CompareTime.TotalSeconds <= 0 && RankReward == 1) {

@@ -38,7 +38,7 @@ public class StatManager : MonoBehaviour {
         TxtTotalLevel.text = string.Format("{0}", TotalLevel);
 
         TotalKill = PlayerPrefs.GetInt("TotalKill");
-        TxtTotalKill.text = string.Format("{0:#,###}", TotalKill);
+        TxtTotalKill.text = string.Format("{0:#,##0}", TotalKill);
 
         ATRLevel = PlayerPrefs.GetInt("ATRLevel");
         TxtATR.text = string.Format("{0}", 37 + (ATRLevel * 2));

@@ -5,6 +5,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Host;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -65,6 +66,15 @@ public sealed class Game : IDisposable
     public static T Get<T>(string name) where T : Component
     {
         return Obj(name).GetComponent<T>();
+    }
+
+    // the coroutines that owner still runs under that name (read from the engine stand-in's list)
+    public static int Running(MonoBehaviour owner, string method)
+    {
+        BindingFlags f = BindingFlags.NonPublic | BindingFlags.Instance;
+        FieldInfo o = typeof(Coroutine).GetField("owner", f), m = typeof(Coroutine).GetField("method", f), d = typeof(Coroutine).GetField("done", f);
+        var all = (System.Collections.IEnumerable)typeof(Engine).GetField("routines", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        return all.Cast<Coroutine>().Count(c => o.GetValue(c) == (object)owner && (string)m.GetValue(c) == method && !(bool)d.GetValue(c));
     }
 
     public static T Find<T>() where T : Component

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using CompleteProject;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -172,6 +173,9 @@ public class MenuServiceTests
         Assert.NotEqual(Info(0, "Skin"), Text("Open_Skin"));
         Assert.Equal(Info(1, "Style"), Text("Open_Stance"));
         Assert.Equal(Info(1, "Sound"), Text("SoundControl"));
+        g.Do("click Open_Potion");
+        Assert.Equal(Info(1, "Potion_ATR"), Text("PotionInfoTxt"));
+        g.Do("click Close_Potion");
         g.Do("click RunMainGuide");
         Assert.Equal(Info(1, "Guide_Main0"), Text("Guide_Main0"));
         g.Do("click Close_Guide_Main", "click Open_Item", "click RunItemGuide");
@@ -318,5 +322,9 @@ public class MenuServiceTests
         Assert.Equal(1, PlayerPrefs.GetInt("Box0"));
         Assert.Equal(3, PlayerPrefs.GetInt("top_rank"));
         Assert.Equal("Gold", Text("RankTxt"));
+        Assert.Equal(1, PlayerPrefs.GetInt("RankReward"));
+        SceneManager.LoadScene("Scene_Title");          // the app starts again before the next reward time
+        g.Do("wait 0.1");
+        Assert.Equal(1, PlayerPrefs.GetInt("RankReward"));
     }
 }

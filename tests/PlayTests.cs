@@ -105,9 +105,24 @@ public class PlayTests
         PlayerPrefs.SetInt("UnlockWorld", 4);
         PlayerPrefs.SetInt("CurrentWorld", 4);
         GameManager gm = Enter(g, 149);
+        BoxMove r = Game.Get<BoxMove>("AttackButton_Right"), l = Game.Get<BoxMove>("AttackButton_Left");
         HashSet<string> seen = new HashSet<string>();
-        for (int i = 0; i < 2000 && seen.Count < 6 && gm.GS == GameState.Play; i++)
+        for (int i = 0; i < 2000 && seen.Count < 7 && gm.GS == GameState.Play; i++)
         {
+            // a fireball in reach on one side, nothing on the other: a miss there, then a tap toward the fireball
+            string toward = r.Bullet_R != null && l.ClosestEnemy_L == null && l.Bullet_L == null ? "Right"
+                : l.Bullet_L != null && r.ClosestEnemy_R == null && r.Bullet_R == null ? "Left" : null;
+            if (toward != null && gm.PM.PS == PlayerState.Stand && !seen.Contains("no strike while missing"))
+            {
+                g.Do("tap AttackButton_" + (toward == "Right" ? "Left" : "Right"));
+                if (gm.PM.PS == PlayerState.Miss && (toward == "Right" ? r.Bullet_R : l.Bullet_L) != null)
+                {
+                    g.Do("tap AttackButton_" + toward);
+                    Assert.Equal(PlayerState.Miss, gm.PM.PS);
+                    seen.Add("no strike while missing");
+                }
+                continue;
+            }
             float px = X(gm.Player);
             var before = Enemies().Select(o => o.GetComponent<Monster>()).Where(m => m != null)
                 .ToDictionary(m => m.gameObject, m => (hp: m.HP, side: Math.Sign(X(m.gameObject) - px)));
@@ -144,7 +159,7 @@ public class PlayTests
                 seen.Add("assassin or named: one mark and one HP a strike");
             }
         }
-        Assert.True(seen.Count == 6, "seen: " + string.Join(", ", seen));
+        Assert.True(seen.Count == 7, "seen: " + string.Join(", ", seen));
         Assert.DoesNotContain("Exception:", g.Log);
     }
 
@@ -177,7 +192,7 @@ public class PlayTests
                 g.Do(broke ? "click FeverAttack" : "wait 0.05");   // strikes it once its shield has been broken
                 continue;
             }
-            ult |= boss != null && boss.Ult;
+            ult |= boss != null && boss.Ult && boss.MoveSpeed == 14f;   // the ultimate mode's speed
             if (boss != null && boss.Dodge)
             {
                 g.Do("wait 0.05");   // it leaps away: wait for it to land
@@ -192,6 +207,15 @@ public class PlayTests
         Assert.Equal(GameState.Clear, gm.GS);
         Assert.Equal(30, PlayerPrefs.GetInt("ClearStage"));
         Assert.DoesNotContain("Exception:", g.Log);
+
+        // lost to the boss with no battle on: the battle's end is not played over and over
+        using Game h = new Game();
+        PlayerPrefs.SetInt("ClearStage", 29);
+        gm = Enter(h, 30);
+        h.Idle(() => gm.GS != GameState.Play);
+        h.Do("wait 1");
+        Assert.Equal(GameState.Over, gm.GS);
+        Assert.DoesNotContain("BattleOff", h.Log);
     }
 
     [Fact]
@@ -232,12 +256,18 @@ public class PlayTests
             g.Do("click Skill_Right");
             Assert.True(a.SkillOn);
             Assert.Equal(s == 3, a.Skill3_Storm.gameObject.activeSelf);
+            if (s == 4)
+            {
+                g.Do("wait 0.05", "click Skill_Right");             // a second dash while the first still moves
+                Assert.Equal(1, Game.Running(a, "DashRight"));
+            }
             g.Do("wait 1");
             int struck = s == 1 ? near : 1;                      // the area strike: all within reach
             Assert.True(struck > 0 && gm.KillCount >= kills + struck);
             if (s == 4)
             {
                 Assert.True(X(gm.Player) > px + 5);   // the dash
+                Assert.Equal(0, Game.Running(a, "DashRight"));   // it ends at its end point
             }
             Assert.DoesNotContain("Exception:", g.Log);
         }
@@ -274,6 +304,11 @@ public class PlayTests
         PlayerPrefs.SetInt("HpLevel", 10);
         GameManager gm = Mode(g, "JungleStart");
         Assert.Equal(WaveState.Jungle, gm.WS);
+        gm.JM.SpawnPause = true;                      // two hits within a second, as PlayerManager sets it
+        g.Do("wait 0.5");
+        gm.JM.SpawnPause = true;
+        g.Idle(() => Game.Running(gm.JM, "UnPauseSpawn") == 0);
+        Assert.Equal(1, Game.Running(gm.JM, "Spawn"));   // one spawn chain goes on
         bool left = false, right = false;
         Fight(g, () =>
         {

@@ -1,7 +1,7 @@
 /*
  * The rules and branches the jobs rest on, past the paths the job tests take: stage failure against a clear
  * and the stage rate, rank-up by kills, box odds and the jackpot counter, an item's base item, the refill
- * arithmetic, CSVReader's typing, pool reuse, pause and the time scale, a paid purchase (through a paying
+ * arithmetic, CSVReader's typing, pool reuse, pause and the time scale, a hit's wait, a paid purchase (through a paying
  * store of the tests' own; the refused one is the Donations job test's).
  */
 using System;
@@ -75,6 +75,8 @@ public class RuleTests
         g.Do("click Button_ReStart_Failed", "wait 4");  // the same stage again
         gm = Game.Find<GameManager>();
         g.Idle(() => gm.PM.HP < 2);                     // half the hearts lost
+        Assert.All(Engine.SceneObjects.Select(o => o.GetComponent<Monster>()).Where(m => m != null),
+            m => Assert.InRange(Game.Running(m, "OnWait"), 0, 2));   // on the hit each monster waits once (twice: the striker)
         Fight(g, () => gm.GS != GameState.Play);
         Assert.Equal(GameState.Clear, gm.GS);
         Assert.Equal(2, gm.StageRate);
@@ -223,7 +225,8 @@ public class RuleTests
         Assert.Equal(warriors, Engine.SceneObjects.Where(o => o.name == "Warrior(Clone)"));
     }
 
-    // suspending on the menu pauses nothing; in play the pause stops the clock and the spawning, which goes on after
+    // suspending on the menu pauses nothing; in play a hit holds the spawning for a second, and the pause stops the
+    // clock and the spawning, which goes on after
     [Fact]
     public void PauseOnlyInPlayAndSpawningWaits()
     {
@@ -235,6 +238,13 @@ public class RuleTests
         GameManager gm = Play(g, 2);
         int left = gm.RM.MinionCount;
         Assert.InRange(left, 1, 4);                     // the first wave is still coming
+        gm.RM.SpawnPause = true;                        // two hits within a second, as PlayerManager sets it
+        g.Do("wait 0.5");
+        gm.RM.SpawnPause = true;
+        g.Do("wait 0.9");
+        Assert.Equal(left, gm.RM.MinionCount);          // no spawn until a second after the last hit
+        g.Idle(() => gm.RM.MinionCount < left);        // then it goes on, one spawn at a time
+        Assert.Equal(--left, gm.RM.MinionCount);
         g.Do("suspend");
         float time = Time.time;
         g.Do("wait 3");
