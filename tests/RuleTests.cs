@@ -1,8 +1,8 @@
 /*
  * The rules and branches the jobs rest on, past the paths the job tests take: stage failure against a clear
  * and the stage rate, rank-up by kills, box odds and the jackpot counter, an item's base item, the refill
- * arithmetic, CSVReader's typing, pool reuse, pause and the time scale, a hit's wait, a paid purchase (through a paying
- * store of the tests' own; the refused one is the Donations job test's).
+ * arithmetic, CSVReader's typing, pool reuse, pause and the time scale, a hit's wait, a paid purchase (through a
+ * paying store of the tests' own; the refused one is the Donations job test's).
  */
 using System;
 using System.Collections.Generic;
@@ -244,7 +244,8 @@ public class RuleTests
         g.Do("wait 0.9");
         Assert.Equal(left, gm.RM.MinionCount);          // no spawn until a second after the last hit
         g.Idle(() => gm.RM.MinionCount < left);        // then it goes on, one spawn at a time
-        Assert.Equal(--left, gm.RM.MinionCount);
+        left--;
+        Assert.Equal(left, gm.RM.MinionCount);
         g.Do("suspend");
         float time = Time.time;
         g.Do("wait 3");
