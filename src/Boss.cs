@@ -356,11 +356,11 @@ public class Boss : Monster
         if (Dodge == true)
         {
             Vector3 side = new Vector3(Player.transform.position.x + PM.AttackRange + 1.5f, transform.position.y, Player.transform.position.z);
-            Vector3 resideside = new Vector3(Player.transform.position.x - PM.AttackRange - 1.5f, transform.position.y, Player.transform.position.z);
+            Vector3 reverseSide = new Vector3(Player.transform.position.x - PM.AttackRange - 1.5f, transform.position.y, Player.transform.position.z);
             if (HealCount <= 0)
             {
                 side = new Vector3(Player.transform.position.x + 7.0f, transform.position.y, Player.transform.position.z);
-                resideside = new Vector3(Player.transform.position.x - 7.0f, transform.position.y, Player.transform.position.z);
+                reverseSide = new Vector3(Player.transform.position.x - 7.0f, transform.position.y, Player.transform.position.z);
             }
             if (MD == MonsterDirection.Right)
             {
@@ -378,8 +378,8 @@ public class Boss : Monster
             }
             else if (MD == MonsterDirection.Left)
             {
-                transform.position = Vector3.MoveTowards(transform.position, resideside, 15.0f * Time.deltaTime);
-                if (transform.position == resideside)
+                transform.position = Vector3.MoveTowards(transform.position, reverseSide, 15.0f * Time.deltaTime);
+                if (transform.position == reverseSide)
                 {
                     gameObject.layer = 8;
                     transform.tag = "Enemy";

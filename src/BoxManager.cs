@@ -243,14 +243,14 @@ public class BoxManager : MonoBehaviour {
 		int _Chance_2 = 850;
 		int _Chance_3 = 70;
 
-		int a = Random.Range (1, 4);
+		int kind = Random.Range (1, 4);
 
 		if (JackPotCount >= 10) 
 		{
 			RewardChance =  970;
 		}
 
-		switch (a) {
+		switch (kind) {
 		    case 1:
 			if (RewardChance <= _Chance_1) {
 				RewardRP = Random.Range (1, 3);
@@ -284,7 +284,7 @@ public class BoxManager : MonoBehaviour {
 			break;
 	}
 		PlayerPrefs.SetInt ("JackPotCount", JackPotCount);
-		RewardKind = a;
+		RewardKind = kind;
 	}
 
 	void Reward_Box1()
@@ -293,13 +293,13 @@ public class BoxManager : MonoBehaviour {
 		int _Chance_2 = 850;
 		int _Chance_3 = 40;
 
-		int a = Random.Range (1, 3);
+		int kind = Random.Range (1, 3);
 
 		if (JackPotCount >= 10) 
 		{
 			RewardChance =  970;
 		}
-		switch (a) {
+		switch (kind) {
 
 		case 1:
 			if (RewardChance <= _Chance_1) {
@@ -328,7 +328,7 @@ public class BoxManager : MonoBehaviour {
 			break;
 		}
 		PlayerPrefs.SetInt ("JackPotCount", JackPotCount);
-		RewardKind = a;
+		RewardKind = kind;
 	}
 
 	void Reward_Box2()
@@ -337,7 +337,7 @@ public class BoxManager : MonoBehaviour {
 		int _Chance_2 = 850;
 		int _Chance_3 = 40;
 
-		int a = 1;
+		int kind = 1;
 
 
 		if (JackPotCount >= 10) 
@@ -345,7 +345,7 @@ public class BoxManager : MonoBehaviour {
 			RewardChance =  990;
 		}
 
-		switch (a) {
+		switch (kind) {
 		case 1:
 			if (RewardChance <= _Chance_1) {
 				RewardRP = Random.Range (10, 50);
@@ -360,7 +360,7 @@ public class BoxManager : MonoBehaviour {
 			break;
 		}
 		PlayerPrefs.SetInt ("JackPotCount", JackPotCount);
-		RewardKind = a;
+		RewardKind = kind;
 	}
 
 	public void Escape()

@@ -69,7 +69,7 @@ public class BoxMove : MonoBehaviour
             Find_ClosestEnemy();
             CountDistance();
             AttackBarControl();
-            Lose_CloesetEnemy();
+            Lose_ClosestEnemy();
             PlayerMove();
             KeyboardControl();
         }
@@ -219,7 +219,7 @@ public class BoxMove : MonoBehaviour
         }
     }
 
-    void Lose_CloesetEnemy()
+    void Lose_ClosestEnemy()
     {
         if (ClosestEnemy_R != null)
         {

@@ -24,12 +24,12 @@ public class GuideManager : MonoBehaviour {
     public void RunItemGuide()
     {
         int Language = PlayerPrefs.GetInt("Language");
-        var CVSTable = CSVReader.Read("InfoTable");
+        var CSVTable = CSVReader.Read("InfoTable");
         for (int i = 0; i < ItemGuide_TxtList.Length; i++)
         {
             // Entry i of ItemGuide_LoadName names the column for Text i, so that array must be at
             // least as long as the Text list.
-            ItemGuide_TxtList[i].text = (string)CVSTable[Language][ItemGuide_LoadName[i]];
+            ItemGuide_TxtList[i].text = (string)CSVTable[Language][ItemGuide_LoadName[i]];
         }
     }
     
@@ -56,10 +56,10 @@ public class GuideManager : MonoBehaviour {
     public void RunMainGuide()
     {
         int Language = PlayerPrefs.GetInt("Language");
-        var CVSTable = CSVReader.Read("InfoTable");
+        var CSVTable = CSVReader.Read("InfoTable");
         for (int i = 0; i < MainGuideTxt.Length; i++)
         {
-            MainGuideTxt[i].text = (string)CVSTable[Language][MainGuide_LoadName[i]];
+            MainGuideTxt[i].text = (string)CSVTable[Language][MainGuide_LoadName[i]];
         }
     }
 

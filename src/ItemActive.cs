@@ -52,15 +52,15 @@ public class ItemActive : MonoBehaviour {
             {
                 CurrentItem = PlayerPrefs.GetInt("CurrentItem");
                 ItemSlot.sprite = IM.ItemImgs[CurrentItem];
-                var CVSTable = CSVReader.Read("ItemTable");
+                var CSVTable = CSVReader.Read("ItemTable");
                 // The unboxing casts need ATR stored as a float and the other columns as ints; any
                 // other boxed type throws InvalidCastException.
-                float AttackRange = (float)CVSTable[CurrentItem]["ATR"];
-                float ApproachRange = (float)CVSTable[CurrentItem]["APR"];
-                int ExtraHP = (int)CVSTable[CurrentItem]["HP"];
-                int GoldChance = (int)CVSTable[CurrentItem]["Gold"];
-                int ExtraExp = (int)CVSTable[CurrentItem]["Exp"];
-                int ExtraSp = (int)CVSTable[CurrentItem]["Mana"];
+                float AttackRange = (float)CSVTable[CurrentItem]["ATR"];
+                float ApproachRange = (float)CSVTable[CurrentItem]["APR"];
+                int ExtraHP = (int)CSVTable[CurrentItem]["HP"];
+                int GoldChance = (int)CSVTable[CurrentItem]["Gold"];
+                int ExtraExp = (int)CSVTable[CurrentItem]["Exp"];
+                int ExtraSp = (int)CSVTable[CurrentItem]["Mana"];
 
                 // Values are added rather than assigned, so each change into Ready adds them again
                 // to whatever the player already has.

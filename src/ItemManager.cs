@@ -62,13 +62,13 @@ public class ItemManager : MonoBehaviour {
         SelectItem = PlayerPrefs.GetInt("CurrentItem");
         ChangeInfo();
 
-        var CVSTable = CSVReader.Read("ItemTable");
+        var CSVTable = CSVReader.Read("ItemTable");
         for ( int i = 0; i < Items.Length; i++)
         {
             // Button i gets index i, and the Level column of row i picks its sprite, so Items must
             // not have more entries than the table has rows.
             Items[i].GetComponent<StanceButton>().StanceNumber = i;
-            ItemLevel = (int)CVSTable[i]["Level"];
+            ItemLevel = (int)CSVTable[i]["Level"];
             Items[i].GetComponent<Image>().sprite = LevelImgs[ItemLevel];
         }
     }
@@ -83,8 +83,8 @@ public class ItemManager : MonoBehaviour {
         HaveSelectedItem = PlayerPrefs.GetInt(HaveItem);
 
         var CSVTableNameOfItem = CSVReader.Read("ItemTable");
-        var CVSTableName = CSVReader.Read("ItemName");
-        NameTxt.text = (string)CVSTableName[SelectItem][Language.ToString()];
+        var CSVTableName = CSVReader.Read("ItemName");
+        NameTxt.text = (string)CSVTableName[SelectItem][Language.ToString()];
 
         // 0 means not owned: the item stays locked with button image 1 unless its BaseItem is
         // owned, in which case the price and currency icon are shown with image 0. 1 means owned:

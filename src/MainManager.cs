@@ -385,8 +385,8 @@ public class MainManager : MonoBehaviour
 
     IEnumerator _SceneOpen()
     {
-      float Aplha = SceneCover.color.a;
-        SceneCover.color = new Color(0, 0, 0, Aplha - 0.1f);
+        float Alpha = SceneCover.color.a;
+        SceneCover.color = new Color(0, 0, 0, Alpha - 0.1f);
 
         yield return new WaitForSeconds(0.05f);
 
@@ -404,8 +404,8 @@ public class MainManager : MonoBehaviour
 
     IEnumerator _SceneClose()
     {
-        float Aplha = SceneCover.color.a;
-        SceneCover.color = new Color(0.1f, 0.1f, 0.1f, Aplha + 0.1f);
+        float Alpha = SceneCover.color.a;
+        SceneCover.color = new Color(0.1f, 0.1f, 0.1f, Alpha + 0.1f);
 
         yield return new WaitForSeconds(0.05f);
 
@@ -423,9 +423,9 @@ public class MainManager : MonoBehaviour
     IEnumerator _WhiteSceneClose()
     {
         SceneCover.gameObject.SetActive(true);
-        float Aplha = SceneCover.color.a;
+        float Alpha = SceneCover.color.a;
         SceneCover.sprite = WhiteCover;
-        SceneCover.color = new Color(1f, 1f, 1f, Aplha + 0.1f);
+        SceneCover.color = new Color(1f, 1f, 1f, Alpha + 0.1f);
 
         yield return new WaitForSeconds(0.05f);
 

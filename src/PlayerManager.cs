@@ -321,8 +321,8 @@ public class PlayerManager : MonoBehaviour {
                             Eff_Dead EffSmoke = ObjectPoolManager.GetInstance().GunSmokePool.PopObject() as Eff_Dead;
                             EffSmoke.transform.position = new Vector3(transform.position.x - 0.5f, transform.position.y + rY, transform.position.z - 1);
 
-                            float df = Random.Range(1.5f, 2.5f);
-                            EffSmoke.transform.localScale = new Vector3(df, df, 1f);
+                            float scale = Random.Range(1.5f, 2.5f);
+                            EffSmoke.transform.localScale = new Vector3(scale, scale, 1f);
 
                             Eff_GunShell.transform.position = transform.position;
                             Eff_GunShell.Play();
@@ -350,8 +350,8 @@ public class PlayerManager : MonoBehaviour {
                             Eff_Dead EffSmoke = ObjectPoolManager.GetInstance().GunSmokePool.PopObject() as Eff_Dead;
                             EffSmoke.transform.position = new Vector3(transform.position.x + 0.5f, transform.position.y + rY, transform.position.z - 1);
 
-                            float df = Random.Range(1.5f, 2.5f);
-                            EffSmoke.transform.localScale = new Vector3(df, df, 1f);
+                            float scale = Random.Range(1.5f, 2.5f);
+                            EffSmoke.transform.localScale = new Vector3(scale, scale, 1f);
 
                             Eff_GunShell.transform.position = transform.position;
                             Eff_GunShell.Play();
@@ -390,8 +390,8 @@ public class PlayerManager : MonoBehaviour {
                         Eff_Dead EffSmoke = ObjectPoolManager.GetInstance().GunSmokePool.PopObject() as Eff_Dead;
                         EffSmoke.transform.position = new Vector3(transform.position.x + 0.5f, transform.position.y + rY, transform.position.z - 1);
 
-                        float df = Random.Range(1.5f, 2.5f);
-                        EffSmoke.transform.localScale = new Vector3(df, df, 1f);
+                        float scale = Random.Range(1.5f, 2.5f);
+                        EffSmoke.transform.localScale = new Vector3(scale, scale, 1f);
 
                         Eff_GunShell.transform.position = transform.position;
                         Eff_GunShell.Play();

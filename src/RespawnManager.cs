@@ -108,7 +108,7 @@ public class RespawnManager : MonoBehaviour
 
             int SpawnChance = Random.Range(1, 100);
             int SpawnPoint = Random.Range(0, 2);
-            int SpawnTimeTpye = Random.Range(0, 2);
+            int SpawnTimeType = Random.Range(0, 2);
 
             if (SpawnPoint == 1)
                 this.RightPointCounter++;
@@ -191,7 +191,7 @@ public class RespawnManager : MonoBehaviour
    
             if (this.MinionCount > 0)
             {
-                yield return new WaitForSeconds(this.SpawnTime[SpawnTimeTpye]);
+                yield return new WaitForSeconds(this.SpawnTime[SpawnTimeType]);
                 StartCoroutine("Respawn2");
             }
         }

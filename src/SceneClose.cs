@@ -12,8 +12,8 @@ public class SceneClose : MonoBehaviour {
 
     IEnumerator _SceneClose()
     {
-        float Aplha = this.SceneCover.color.a;
-        this.SceneCover.color = new Color(0.1f, 0.1f, 0.1f, Aplha + 0.1f);
+        float Alpha = this.SceneCover.color.a;
+        this.SceneCover.color = new Color(0.1f, 0.1f, 0.1f, Alpha + 0.1f);
 
         yield return new WaitForSeconds(0.05f);
 
