@@ -228,10 +228,7 @@ public class ActiveSkill : MonoBehaviour
             PM.SP = 0;
             SkillTimeLeft -= Time.deltaTime;
 
-            float T1 = SkillTimeLeft;
-            float T2 = SkillTime * 1;
-            float T3 = T1 / T2 * 1;
-            Gauge_TimeLeft.fillAmount = T3;
+            Gauge_TimeLeft.fillAmount = SkillTimeLeft / SkillTime;
 
             if (SkillTimeLeft <= 0)
             {
@@ -289,8 +286,7 @@ public class ActiveSkill : MonoBehaviour
         {
             float SP1 = PM.SP;
             float SP2 = SP;
-            float SP3 = SP1 / SP2 * 1;
-            Gauge_CoolDown.fillAmount = SP3;
+            Gauge_CoolDown.fillAmount = SP1 / SP2;
         }
     }
 

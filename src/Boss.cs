@@ -68,9 +68,7 @@ public class Boss : Monster
 
         for(int i = 0; i < 5; i++)
         {
-            string temp;
-            temp = string.Format("Pattern{0}", i);
-            BattlePattern[i] = GameObject.Find(temp);
+            BattlePattern[i] = GameObject.Find(string.Format("Pattern{0}", i));
         }
 
         BP.SetActive(false);
@@ -302,10 +300,7 @@ public class Boss : Monster
             if (value == global::MonsterState.MeleeReady)
             {
                 StartCoroutine("OnMeleeReady");
-                int temp = Random.Range(1, 5);
-                string temp2;
-                temp2 = string.Format("Attack{0}", temp);
-                MonsterImg.GetComponent<Animator>().SetTrigger(temp2);
+                MonsterImg.GetComponent<Animator>().SetTrigger(string.Format("Attack{0}", Random.Range(1, 5)));
             }
             if (value == global::MonsterState.MeleeAttack)
             {
@@ -395,8 +390,7 @@ public class Boss : Monster
     {
         for (int i = 0; i < 5 ; i++ )
         {
-            int temp = Random.Range(0, 2);
-            Pattern[i] = temp;
+            Pattern[i] = Random.Range(0, 2);
             BattlePattern[i].GetComponent<SpriteRenderer>().sprite = BattlePatternImg[Pattern[i]];
         }
     }
@@ -420,8 +414,7 @@ public class Boss : Monster
         if(Stun == true)
         {
             StunTime -= Time.deltaTime;
-            float TempValue = StunTime / 2.0f * 1.0f;
-            GM.TimerUI.fillAmount = TempValue;
+            GM.TimerUI.fillAmount = StunTime / 2.0f;
             if (StunTime <= 0)
             {
                 Stun = false;

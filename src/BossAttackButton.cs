@@ -40,8 +40,7 @@ public class BossAttackButton : MonoBehaviour
 
     void Update()
     {
-        float TempValue = Boss.PatternTime / Boss.PatternTimeOrigin * 1.0f;
-        TimerUI.fillAmount = TempValue;
+        TimerUI.fillAmount = Boss.PatternTime / Boss.PatternTimeOrigin;
 
         if (PatternCounter == Boss.Pattern.Length)
         {

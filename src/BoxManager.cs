@@ -65,8 +65,7 @@ public class BoxManager : MonoBehaviour {
 		BoxCount = new int[3] ;
 		for (int i = 0; i <= 2; i++) {
 			
-			string str = "Box" + i.ToString ();
-			BoxCount [i] = PlayerPrefs.GetInt (str);
+			BoxCount [i] = PlayerPrefs.GetInt ("Box" + i.ToString ());
 
 		}
 
@@ -192,8 +191,7 @@ public class BoxManager : MonoBehaviour {
 			break;
 		}
 
-		string str = "Box" + SelectBox.ToString ();
-		PlayerPrefs.SetInt (str, BoxCount [SelectBox] -= 1);
+		PlayerPrefs.SetInt ("Box" + SelectBox.ToString (), BoxCount [SelectBox] -= 1);
 
 		switch (RewardKind) {
 		case 1:

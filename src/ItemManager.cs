@@ -133,8 +133,7 @@ public class ItemManager : MonoBehaviour {
 
         InfoImg.sprite = ItemImgs[SelectItem];
         var CSVTable = CSVReader.Read("ItemTable");
-        int temp = (int)CSVTable[SelectItem]["BaseItem"];
-        BaseItemImg.sprite = ItemImgs[temp];
+        BaseItemImg.sprite = ItemImgs[(int)CSVTable[SelectItem]["BaseItem"]];
 
         // All five lines are hidden first so stats left over from the previous item do not remain.
         for (int i = 0; i < 5; i++)

@@ -193,15 +193,13 @@ public class MainManager : MonoBehaviour
        }
 
         //EndlessRestart
-        int a = PlayerPrefs.GetInt("ReStartEndless");
-        if (a == 1)
+        if (PlayerPrefs.GetInt("ReStartEndless") == 1)
         {
             GM.SE.EndlessStart();
             PlayerPrefs.SetInt("ReStartEndless", 0);
         }
 
-        int b = PlayerPrefs.GetInt("ReStartStage");
-        if (b == 1)
+        if (PlayerPrefs.GetInt("ReStartStage") == 1)
         {
             GM.SE.Stage = PlayerPrefs.GetInt("ReStartStageNum");
             GM.SE.StageStart();
@@ -646,8 +644,7 @@ public class MainManager : MonoBehaviour
         }
 
 
-        int a = PlayerPrefs.GetInt("Have_Skin1");
-        if (a == 1)
+        if (PlayerPrefs.GetInt("Have_Skin1") == 1)
         {
             Social.ReportProgress("ACHIEVEMENT_ID_SKIN_1", 100f, (bool success) =>
             {
@@ -656,8 +653,7 @@ public class MainManager : MonoBehaviour
 
         }
 
-        int TempInt = PlayerPrefs.GetInt("Have_Skin2");
-        if (TempInt == 1)
+        if (PlayerPrefs.GetInt("Have_Skin2") == 1)
         {
             Social.ReportProgress("ACHIEVEMENT_ID_SKIN_2", 100f, (bool success) =>
             {
@@ -670,14 +666,12 @@ public class MainManager : MonoBehaviour
 
     public void RankingCheck()
     {
-        int b = PlayerPrefs.GetInt("TotalLevel");
-        Social.Active.ReportScore(b, "LEADERBOARD_ID_TOTAL_LEVEL", (bool success) =>
+        Social.Active.ReportScore(PlayerPrefs.GetInt("TotalLevel"), "LEADERBOARD_ID_TOTAL_LEVEL", (bool success) =>
         {
             success = true;
         });
 
-        int b2 = PlayerPrefs.GetInt("TotalKill");
-        Social.Active.ReportScore(b2, "LEADERBOARD_ID_KILLER", (bool success) =>
+        Social.Active.ReportScore(PlayerPrefs.GetInt("TotalKill"), "LEADERBOARD_ID_KILLER", (bool success) =>
         {
             success = true;
         });

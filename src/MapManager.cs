@@ -31,8 +31,7 @@ public class MapManager : MonoBehaviour
 
     private void OnEnable()
     {
-        float TempFloat = PlayerPrefs.GetFloat("MapPosition");
-        Map.rectTransform.anchoredPosition = new Vector2(TempFloat, 0f);
+        Map.rectTransform.anchoredPosition = new Vector2(PlayerPrefs.GetFloat("MapPosition"), 0f);
 
         CurrentWorld = PlayerPrefs.GetInt("CurrentWorld");
         World[CurrentWorld].SetActive(true);
@@ -54,8 +53,7 @@ public class MapManager : MonoBehaviour
 
     void OnDisable()
     {
-        float TempFloat = Map.rectTransform.anchoredPosition.x;
-        PlayerPrefs.SetFloat("MapPosition", TempFloat);
+        PlayerPrefs.SetFloat("MapPosition", Map.rectTransform.anchoredPosition.x);
         PlayerPrefs.SetInt("CurrentWorld", CurrentWorld);
     }
 

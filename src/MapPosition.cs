@@ -13,8 +13,7 @@ public class MapPosition : MonoBehaviour
 
     private void OnEnable()
     {
-        float TempFloat = PlayerPrefs.GetFloat("MapPosition");
-        Map.rectTransform.anchoredPosition = new Vector2(TempFloat, 0f);
+        Map.rectTransform.anchoredPosition = new Vector2(PlayerPrefs.GetFloat("MapPosition"), 0f);
 
         CurrentWorld = PlayerPrefs.GetInt("CurrentWorld");
         World[CurrentWorld].SetActive(true);
@@ -22,7 +21,6 @@ public class MapPosition : MonoBehaviour
 
     void OnDisable()
     {
-        float TempFloat = Map.rectTransform.anchoredPosition.x;
-        PlayerPrefs.SetFloat("MapPosition", TempFloat);
+        PlayerPrefs.SetFloat("MapPosition", Map.rectTransform.anchoredPosition.x);
     }
 }

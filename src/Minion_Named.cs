@@ -130,8 +130,7 @@ public class Minion_Named : Monster {
 		
 		for(int i=1; i<3; i++)
 		{
-			int _check = Random.Range(0, 2);
-			if(_check == 1)
+			if(Random.Range(0, 2) == 1)
 			{
 				Pattern[i] = true;
 				PatternObjs[i].GetComponent<SpriteRenderer>().sprite = PatternImg[1];

@@ -267,10 +267,10 @@ public class Monster : MonoBehaviour {
 			float GoldValue_Multi_Final = GoldValue_Multi / 10 * GoldValue_Multi_Value;
 
 			int GoldN = PM.GoldChance / 5;
-			GM.InstanteGold += GoldValue + (int)GoldN;
+			GM.InstanteGold += GoldValue + GoldN;
 			GM.InstanteGoldTxt.text = string.Format("{0}", GM.InstanteGold);
 
-			GM.MM.Gold += GoldValue + (int)GoldN;
+			GM.MM.Gold += GoldValue + GoldN;
 			PlayerPrefs.SetInt("Gold", GM.MM.Gold);
 			Eff_Dead Clone_Dead = ObjectPoolManager.GetInstance().GoldPool.PopObject() as Eff_Dead;
 			Clone_Dead.transform.position = new Vector3(this.transform.position.x, this.transform.position.y, 1.0f);
@@ -308,8 +308,7 @@ public class Monster : MonoBehaviour {
 		// EXP bonus is ExtraExp percent of MonsterExp, truncated: ExtraExp 15 with MonsterExp 100
 		// gives 115.
 		float ExpGoldTotal = (PM.ExtraExp / 100f) * MonsterExp;
-		int Value = (int)ExpGoldTotal;
-		PM.EXP += MonsterExp + (int)Value;
+		PM.EXP += MonsterExp + (int)ExpGoldTotal;
 
 		Eff_Dead Clone_Dead2 = ObjectPoolManager.GetInstance().DeadEffPool.PopObject() as Eff_Dead;
 		Clone_Dead2.transform.position = new Vector3(this.transform.position.x, this.transform.position.y, 1.0f);

@@ -31,27 +31,21 @@ public class OptionManager : MonoBehaviour {
 	}
 
 	public void SoundControl() {
-		bool condition1 = true;
-		bool condition2 = false;
-
 		var isOn = Sound.isOn;
 		// Sets GM.Sound to the toggle's state.
-		if(isOn == condition2)
+		if(isOn == false)
 			GM.Sound = false;
 
-		if(isOn == condition1)
+		if(isOn == true)
 			GM.Sound = true;
 	}
 
 	public void VibrationControl() {
-		bool condition1 = true;
-		bool condition2 = false;
-
 		var isOn = Vibration.isOn;
-		if(isOn == condition2)
+		if(isOn == false)
 			GM.Vibration = false;
 
-		if(isOn == condition1)
+		if(isOn == true)
 			GM.Vibration = true;
 	}
 

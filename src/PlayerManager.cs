@@ -433,7 +433,6 @@ public class PlayerManager : MonoBehaviour {
         get { return _God; }
         set
         {
-            bool ck = true;
             _God = value;
 
             if (value == false)
@@ -445,7 +444,7 @@ public class PlayerManager : MonoBehaviour {
                     GodRange = false;
                 }
             }
-            else if (value == ck)
+            else if (value == true)
             {
                 AttackRange += 5;
                 GodRange = true;

@@ -16,8 +16,7 @@ public class Restart : MonoBehaviour
 
     public void GoHome()
     {
-        int tmp = PlayerPrefs.GetInt("TotalKill");
-        PlayerPrefs.SetInt("TotalKill", tmp + this.GM.KillCount);
+        PlayerPrefs.SetInt("TotalKill", PlayerPrefs.GetInt("TotalKill") + this.GM.KillCount);
         PlayerPrefs.SetInt("ReStartEndless", 0);
         PlayerPrefs.SetInt("ReStartStage", 0);
 

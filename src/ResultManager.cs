@@ -108,8 +108,7 @@ public class ResultManager : MonoBehaviour
     {        
         if (GM.WS == WaveState.OneStage)
         {
-            int tmp = PlayerPrefs.GetInt("TotalKill");
-            PlayerPrefs.SetInt("TotalKill", tmp + this.GM.KillCount);
+            PlayerPrefs.SetInt("TotalKill", PlayerPrefs.GetInt("TotalKill") + this.GM.KillCount);
             PlayerPrefs.SetInt("ReStartStage", 1);
             PlayerPrefs.SetInt("ReStartStageNum", GM.Stage);
             GM.MM.SceneCover.gameObject.SetActive(true);
@@ -118,8 +117,7 @@ public class ResultManager : MonoBehaviour
         }
         if (GM.WS == WaveState.Endless)
         {
-            int tmp = PlayerPrefs.GetInt("TotalKill");
-            PlayerPrefs.SetInt("TotalKill", tmp + this.GM.KillCount);
+            PlayerPrefs.SetInt("TotalKill", PlayerPrefs.GetInt("TotalKill") + this.GM.KillCount);
             PlayerPrefs.SetInt("ReStartEndless", 1);
             GM.MM.SceneCover.gameObject.SetActive(true);
             GM.MM.SceneClose();
@@ -129,8 +127,7 @@ public class ResultManager : MonoBehaviour
 
     public void NextStage()
     {
-        int tmp = PlayerPrefs.GetInt("TotalKill");
-        PlayerPrefs.SetInt("TotalKill", tmp + this.GM.KillCount);
+        PlayerPrefs.SetInt("TotalKill", PlayerPrefs.GetInt("TotalKill") + this.GM.KillCount);
         PlayerPrefs.SetInt("ReStartStage", 1);
         PlayerPrefs.SetInt("ReStartStageNum", GM.Stage+1);
         GM.MM.SceneCover.gameObject.SetActive(true);

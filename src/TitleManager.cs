@@ -42,8 +42,7 @@ public class TitleManager : MonoBehaviour {
             PlayerPrefs.SetInt("RankReward", 0);
         }
 
-        int Check = PlayerPrefs.GetInt("FixCalenderTime");
-        if (Check == 0) {
+        if (PlayerPrefs.GetInt("FixCalenderTime") == 0) {
             CurrentTime = System.DateTime.Now;
             System.DateTime Time;
             if (6 <= CurrentTime.Hour && CurrentTime.Hour < 24) {
@@ -55,8 +54,7 @@ public class TitleManager : MonoBehaviour {
             PlayerPrefs.SetInt("FixCalenderTime", 1);
         }
 
-        int Volumetest = PlayerPrefs.GetInt("Sound");
-        if (Volumetest == 0) {
+        if (PlayerPrefs.GetInt("Sound") == 0) {
             GetComponent<AudioSource>().volume = 0f;
         }
 
