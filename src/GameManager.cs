@@ -442,11 +442,11 @@ public class GameManager : MonoBehaviour
                     Bamboo++;
                     PlayerPrefs.SetInt("Bamboo", Bamboo);
                 }
-                string stageRate = string.Format("Stage{0}Rate", Stage);
-                int SavedStageRate = PlayerPrefs.GetInt(stageRate);
+                string stageRateKey = string.Format("Stage{0}Rate", Stage);
+                int SavedStageRate = PlayerPrefs.GetInt(stageRateKey);
                 if (StageRate > SavedStageRate)
                 {
-                    PlayerPrefs.SetInt(stageRate, StageRate);
+                    PlayerPrefs.SetInt(stageRateKey, StageRate);
                 }
                 StageClearReward();
             }

@@ -32,8 +32,7 @@ public class StageSelect : MonoBehaviour {
         }
 
         if (Reward != null) {
-            string StageName = string.Format("StageRewardCheck_{0}", Stage);
-            int RewardCheck = PlayerPrefs.GetInt(StageName);
+            int RewardCheck = PlayerPrefs.GetInt(string.Format("StageRewardCheck_{0}", Stage));
             if (RewardCheck == 1) {
                 Reward.SetActive(false);
             }

@@ -44,13 +44,13 @@ public class TitleManager : MonoBehaviour {
 
         if (PlayerPrefs.GetInt("FixCalenderTime") == 0) {
             CurrentTime = System.DateTime.Now;
-            System.DateTime Time;
+            System.DateTime ResetTime;
             if (6 <= CurrentTime.Hour && CurrentTime.Hour < 24) {
-                Time = new System.DateTime(CurrentTime.Year, CurrentTime.Month, CurrentTime.Day, 6, 0, 0).AddDays(1);
+                ResetTime = new System.DateTime(CurrentTime.Year, CurrentTime.Month, CurrentTime.Day, 6, 0, 0).AddDays(1);
             } else {
-                Time = new System.DateTime(CurrentTime.Year, CurrentTime.Month, CurrentTime.Day, 6, 0, 0);
+                ResetTime = new System.DateTime(CurrentTime.Year, CurrentTime.Month, CurrentTime.Day, 6, 0, 0);
             }
-            PlayerPrefs.SetString("CalenderTime", Time.ToBinary().ToString());
+            PlayerPrefs.SetString("CalenderTime", ResetTime.ToBinary().ToString());
             PlayerPrefs.SetInt("FixCalenderTime", 1);
         }
 
