@@ -43,7 +43,6 @@ public class TitleManager : MonoBehaviour {
         }
 
         if (PlayerPrefs.GetInt("FixCalenderTime") == 0) {
-            CurrentTime = System.DateTime.Now;
             System.DateTime ResetTime;
             if (6 <= CurrentTime.Hour && CurrentTime.Hour < 24) {
                 ResetTime = new System.DateTime(CurrentTime.Year, CurrentTime.Month, CurrentTime.Day, 6, 0, 0).AddDays(1);
